@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+// the actual binding of the key
+[Serializable]
+public class BindingType {
+	public ControlType controlType;
+	public KeyCode key;
+}

@@ -1,0 +1,7 @@
+public class GenericCheat : CheatAbstract {
+    public GenericCheat(CheatIndex ID, string code) : base(ID, code) {
+    }
+
+    public override void Run() {
+    }
+}

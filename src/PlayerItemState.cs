@@ -1,0 +1,46 @@
+using System;
+using System.Runtime.Serialization;
+using UnityEngine;
+
+[Serializable]
+public class PlayerItemState : ISerializable
+{
+	[NonSerialized]
+	public ItemDataInterface item;
+
+	public bool isLock;
+
+	public PlayerItemState(ItemDataInterface item)
+	{
+		this.item = item;
+		this.isLock = true;
+	}
+	
+	public PlayerItemState(ItemDataInterface item, bool isLock)
+	{
+		this.item = item;
+		this.isLock = isLock;
+	}
+
+	// Check the ISerializable interface
+	public PlayerItemState(SerializationInfo info, StreamingContext context)
+	{
+		string data = (string)info.GetValue("item_data", typeof(string));
+		ItemDataAbstract iData = ItemFactory.Instance.Deserialize(data, "|");
+		this.item = iData;
+	}
+	
+	// Create a serializable string from the item data to store
+	public string itemString
+	{
+		get { return ItemFactory.Instance.Serialize((ItemDataAbstract)item, "|"); }
+	}
+	
+	#region ISerializable implementation
+	public void GetObjectData(SerializationInfo info, StreamingContext context)
+	{
+		string data = itemString;
+		info.AddValue("item_data", data, typeof(string));
+	}
+	#endregion
+}

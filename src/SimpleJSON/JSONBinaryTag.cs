@@ -1,0 +1,16 @@
+/*
+ * Binary JSON node tags numbered 1 to 7; 0 matches none.
+ */
+namespace SimpleJSON
+{
+    public enum JSONBinaryTag
+    {
+        Array = 1,
+        Class = 2,
+        Value = 3,
+        IntValue = 4,
+        DoubleValue = 5,
+        BoolValue = 6,
+        FloatValue = 7
+    }
+}

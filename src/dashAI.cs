@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class dashAI : MonoBehaviour {
+    //player
+    //parameters
+    private shipFrame frame;
+    private float maxVelocity = 0.1f;
+
+    // Use this for initialization
+    void Start () {
+        frame = gameObject.GetComponent<shipFrame>();
+        frame.shootDirection = -1;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        float tempSpeed = 0.03f;
+        frame.impulse(tempSpeed);
+
+        if (transform.position.y <= 25f)
+        {
+            frame.impulse(tempSpeed*3);
+        }
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ExplosionCtrl : MonoBehaviour {
+	
+	public int shipID;
+	public int teamID;
+}
