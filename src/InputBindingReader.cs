@@ -1,6 +1,7 @@
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class InputBindingReader {
 

@@ -55,6 +55,11 @@ public abstract class ItemDataAbstract : ScriptableObject, ItemDataInterface, IE
         return this.title;
     }
 
+    public virtual ItemRarity GetRarity()
+    {
+        return this.rarity;
+    }
+
     public virtual string GetDescription() {
 
         return this.description;

@@ -28,7 +28,7 @@ public class MasterController : SingletonMonoBehavior<MasterController>
         return SceneManager.GetSceneByBuildIndex((int)index);
     }
 
-    public static void LoadScene(SceneIndex index, LoadSceneMode mode)
+    public static void LoadScene(SceneIndex index, LoadSceneMode mode = LoadSceneMode.Single)
     {
         if (!TutorialController.IsTutorialActive() || TutorialController.NextScene() == index || TutorialController.CurrentScene() == index)
         {

@@ -19,6 +19,9 @@ public class OSController : SingletonMonoBehavior<OSController> {
         instance._ShipContentPath = instance._RootContentPath + "/Ships";
         instance._DefaultShipsPath = instance._ShipContentPath + "/Player";
         instance._ShipSavePath = instance._PlayerSavePath + "/Ships";
+
+        // The save folders must exist before the game writes there
+        System.IO.Directory.CreateDirectory(instance._ShipSavePath);
     }
 
     public static string PlayerSavePath() {

@@ -162,7 +162,7 @@ public class SaveLoadController : MonoBehaviour
 	public void SaveDelay(System.Action<SaveFile> complete)
 	{
 		Debug.Log("[SAVE] Saving game (coroutine)");
-		this._current = (SaveFile) GameStorageOld.GetCurrent();
+		this._current = (SaveFile) storage.GetCurrent();
 		this.onSaveStart.Invoke(current);
 		if (saveCoroutine != null)
 			StopCoroutine(saveCoroutine);

@@ -27,6 +27,15 @@ public class SaveManager : SingletonMonoBehavior<SaveManager> {
 
         if (null == playerController || null == saveLoadController)
             throw new System.Exception("Missing player and save load controller");
+
+        // The player and inventory follow each new game and loaded save
+        saveLoadController.onNewGameEnd.AddListener(playerController.OnNewGameEnd);
+        saveLoadController.onLoadEnd.AddListener(playerController.OnGameLoadEnd);
+        if (null != inventoryController)
+        {
+            saveLoadController.onNewGameEnd.AddListener(inventoryController.OnNewLoaded);
+            saveLoadController.onLoadEnd.AddListener(inventoryController.OnGameLoaded);
+        }
     }
 
     /// <summary>
