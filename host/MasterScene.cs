@@ -23,7 +23,7 @@ public static class MasterScene
     {
         new GameObject("OSController").AddComponent<OSController>();
 
-        GameObject loadingObject = new GameObject("LoadingController", typeof(Canvas), typeof(CanvasScaler));
+        GameObject loadingObject = new GameObject("_LoadingMask_", typeof(Canvas), typeof(CanvasScaler));
         LoadingController loading = loadingObject.AddComponent<LoadingController>();
         GameObject mask = new GameObject("LoadingMask", typeof(Image));
         mask.transform.SetParent(loadingObject.transform, false);
@@ -35,10 +35,10 @@ public static class MasterScene
         master.loadingCtrl = loading;
 
         GameObject saveObject = new GameObject("SaveManager");
+        SaveManager saveManager = saveObject.AddComponent<SaveManager>();
         SaveLoadController saveLoad = saveObject.AddComponent<SaveLoadController>();
         PlayerController player = saveObject.AddComponent<PlayerController>();
         InventoryController inventory = saveObject.AddComponent<InventoryController>();
-        SaveManager saveManager = saveObject.AddComponent<SaveManager>();
         saveManager.saveLoadController = saveLoad;
         saveManager.playerController = player;
         saveManager.inventoryController = inventory;
@@ -57,10 +57,60 @@ public static class MasterScene
         options.AddComponent<GameplayOptionController>();
 
         new GameObject("TutorialController").AddComponent<TutorialController>();
-        new GameObject("DialogManager").AddComponent<DialogManager>();
+        DialogManager dialogs = new GameObject("DialogManager").AddComponent<DialogManager>();
+        dialogs.dialogGenericPrefab = DialogPanelPrefab();
+        dialogs.dialogList = DialogRunners();
         new GameObject("SteamController").AddComponent<SteamController>();
         new GameObject("PlayerObserver").AddComponent<PlayerObserver>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
+    }
+
+    /// <summary>One runner prefab per dialog file shipped under Resources/Dialog.</summary>
+    static List<DialogManager.DialogList> DialogRunners()
+    {
+        string folder = Path.Combine(Application.dataPath, "Resources", "Dialog");
+        if (!Directory.Exists(folder)) return new List<DialogManager.DialogList>();
+        return Directory.GetFiles(folder, "*.json").OrderBy(f => f).Select(f =>
+        {
+            string key = Path.GetFileNameWithoutExtension(f);
+            GameObject runner = Engine.Prefab(key, go => go.AddComponent<DialogRunner>().jsonData = Resources.Load<TextAsset>("Dialog/" + key));
+            return new DialogManager.DialogList { index = key, runnerPrefab = runner };
+        }).ToList();
+    }
+
+    /// <summary>The dialog panel: avatar, name, text, next/confirm/close buttons and its overlay.</summary>
+    public static GameObject DialogPanelPrefab()
+    {
+        return Engine.Prefab("DialogPanel", panel =>
+        {
+            DialogController controller = panel.AddComponent<DialogController>();
+            controller.avatar = Child<Image>(panel, "character:avatar");
+            controller.characterName = Child<Text>(panel, "character:name");
+            controller.dialogText = Child<Text>(panel, "dialog:text");
+            controller.nextBtn = Child<Button>(panel, "Next");
+            controller.confirmBtn = Child<Button>(panel, "Confirm");
+            controller.closeBtn = Child<Button>(panel, "Close");
+            controller.overlayPrefab = OverlayPrefab();
+        });
+    }
+
+    /// <summary>The dimming overlay that popups and dialogs put behind themselves.</summary>
+    public static GameObject OverlayPrefab()
+    {
+        return Engine.Prefab("Overlay", go =>
+        {
+            go.AddComponent<Image>();
+            go.AddComponent<CanvasGroup>();
+            go.AddComponent<OverlayController>();
+        });
+    }
+
+    /// <summary>Adds a child object holding one component, as a scene or prefab holds it.</summary>
+    public static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child.AddComponent<T>();
     }
 
     static Player NewPlayer()

@@ -69,7 +69,7 @@ public class Tag : IEquatable<Tag>
 
     public static string NormalizeTagName(string str)
     {
-        string[] words = Regex.Split(str, "[\\s\\_\\-\\,\\.]+");
+        string[] words = Regex.Split(str, "[\\s_\\-\\,\\.]+");
         string[] members = new string[words.Length];
         for (int i = 0; i < words.Length; i++)
         {

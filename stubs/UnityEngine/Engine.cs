@@ -484,7 +484,17 @@ namespace UnityEngine
         {
             return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && t.IsSerializable
                 && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null
-                && !(t.IsGenericType && t.GetGenericTypeDefinition() != typeof(List<>));
+                && !typeof(IDictionary).IsAssignableFrom(t);
+        }
+
+        /// <summary>Types Unity serializes: values, strings, Objects, [Serializable] types, and arrays and lists of them.</summary>
+        static bool Serializable(Type t)
+        {
+            if (t.IsArray) return Serializable(t.GetElementType());
+            if (IsList(t)) return Serializable(t.GetGenericArguments()[0]);
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+                || (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IDictionary).IsAssignableFrom(t))
+                || (t.IsValueType && t.Namespace == typeof(Object).Namespace);
         }
 
         static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
@@ -590,7 +600,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in SerializedFields(from.GetType()))
             {
-                f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map));
+                if (Serializable(f.FieldType)) f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map));
             }
         }
 

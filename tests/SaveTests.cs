@@ -1,0 +1,141 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SaveTests : WorldTest
+{
+    static string SavePath { get { return Path.Combine(Application.dataPath, "Save"); } }
+
+    static TitleMenuController OpenTitle(bool singleSave)
+    {
+        Screens.Title(singleSave);
+        Screens.Scene(SceneIndex.UI_START_TUTORIAL);
+        Screens.Scene(SceneIndex.UI_HANGER);
+        StartGame();
+        TitleMenuController title = Object.FindObjectOfType<TitleMenuController>();
+        title.storyButton.onClick.Invoke();
+        return title;
+    }
+
+    static void NewGame(TitleMenuController title, string name)
+    {
+        title.NewGameButton.onClick.Invoke();
+        PromptPopup prompt = Object.FindObjectOfType<PromptPopup>();
+        prompt.input.text = name;
+        prompt.confirmButton.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.UI_START_TUTORIAL));
+    }
+
+    static bool Active(SceneIndex index) { return SceneManager.GetActiveScene().buildIndex == (int)index; }
+
+    [Fact]
+    public void NewGameSavesTheNamedGameWithThreeDefaultShipsAndStartsTheTutorial()
+    {
+        NewGame(OpenTitle(singleSave: true), "Ace");
+
+        SaveLoadController save = SaveManager.SaveController();
+        SaveFileMeta meta = save.GetAllMeta().Single();
+        Assert.Equal("Ace", meta.name);
+        Assert.True(meta.GetFileInfo().Exists);
+        Player player = SaveManager.PlayerController().player;
+        Assert.Same(save.current.player, player);
+        Assert.Equal(3, player.blueprints.Count);
+        foreach (string ship in player.blueprints) Assert.True(File.Exists(OSController.ShipSavePath() + ship), ship);
+        Assert.Equal(3, Directory.GetFiles(Path.Combine(SavePath, "Ships"), "*.ship").Length);
+        Assert.Equal(TutorialController.TutorialStep.INTRO, TutorialController.GetCurrentStep());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AnEmptyNameSavesAsNewGame()
+    {
+        NewGame(OpenTitle(singleSave: true), "");
+
+        Assert.Equal("New game", SaveManager.SaveController().GetAllMeta().Single().name);
+    }
+
+    [Fact]
+    public void LoadContinuesTheLatestSaveInTheHangar()
+    {
+        NewGame(OpenTitle(singleSave: true), "Ace");
+        SaveManager.PlayerController().player.credits = 1234;
+        SaveManager.SaveController().Save();
+        Restart();
+        Screens.Scene(SceneIndex.UI_HANGER);
+
+        TitleMenuController title = OpenTitle(singleSave: true);
+        Assert.True(title.LoadGameButton.interactable);
+        title.LoadGameButton.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER)));
+
+        Assert.Equal(1234, SaveManager.PlayerController().player.credits);
+        Assert.Same(SaveManager.SaveController().current.player, SaveManager.PlayerController().player);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void WithNoSaveLoadIsGreyedAndLoadsNothing()
+    {
+        TitleMenuController title = OpenTitle(singleSave: true);
+
+        Assert.False(title.LoadGameButton.interactable);
+        title.LoadGameButton.onClick.Invoke();
+        Engine.RunUntil(() => false, 10);
+        Assert.False(IsLoaded(SceneIndex.UI_HANGER));
+    }
+
+    [Fact]
+    public void TheSaveListLoadsAPickedSaveAndDeletesAnother()
+    {
+        NewGame(OpenTitle(singleSave: false), "First");
+        Restart();
+        NewGame(OpenTitle(singleSave: false), "Second");
+        SaveFileMeta first = SaveManager.SaveController().GetAllMeta().First(m => m.name == "First");
+        Restart();
+        TitleMenuController title = OpenTitle(singleSave: false);
+
+        title.LoadGameButton.onClick.Invoke();
+        Engine.Frame();
+        LoadGameStub[] rows = Object.FindObjectsOfType<LoadGameStub>();
+        Assert.Equal(new[] { "First", "Second" }, rows.Select(r => r.GetMeta().name).OrderBy(n => n));
+        Assert.StartsWith("First (", rows.First(r => r.GetMeta().name == "First").fileName.text);
+
+        LoadGameStub second = rows.First(r => r.GetMeta().name == "Second");
+        second.OnDeleteClick();
+        Object.FindObjectsOfType<GenericConfirmPopup>().Single(p => !(p is PromptPopup)).confirmButton.onClick.Invoke();
+        Assert.Equal("First", SaveManager.SaveController().GetAllMeta().Single().name);
+        Assert.False(second.GetMeta().GetFileInfo().Exists);
+
+        LoadGameStub row = rows.First(r => r.GetMeta().name == "First");
+        EventSystem.current.SetSelectedGameObject(row.transform.GetChild(0).gameObject);
+        row.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER)));
+        Assert.Equal("First", SaveManager.SaveController().current.name);
+        Assert.Equal(first.GetFileInfo().FullName, SaveManager.SaveController().current.meta.GetFileInfo().FullName);
+    }
+
+    [Fact]
+    public void ASaveSurvivesARestart()
+    {
+        NewGame(OpenTitle(singleSave: true), "Ace");
+        Player player = SaveManager.PlayerController().player;
+        player.credits = 77;
+        ItemDataInterface data = ItemFactory.Instance.dictionaries.First(d => d.ItemCount() > 0).Find(0);
+        SaveManager.InventoryController().Add(ItemFactory.Instance.Create(data), 2);
+        SaveManager.SaveController().Save();
+        string[] blueprints = player.blueprints.ToArray();
+        Restart();
+
+        TitleMenuController title = OpenTitle(singleSave: true);
+        title.LoadGameButton.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER)));
+
+        Player loaded = SaveManager.PlayerController().player;
+        Assert.Equal(77, loaded.credits);
+        Assert.Equal(blueprints, loaded.blueprints);
+        Assert.Equal(2, loaded.inventory.GetItemStacks().Sum(s => s.GetQuantity()));
+    }
+}
