@@ -101,7 +101,7 @@ public class AchievementManager : SingletonMonoBehavior<AchievementManager> {
   }
 
   public static AchievementSubscription CreateSubscription (AchievementIndex achievementID) {
-    if (null == instance) {
+    if (!HasInstance()) {
       return null;
     }
 
