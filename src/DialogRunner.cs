@@ -152,6 +152,7 @@ public class DialogRunner : MonoBehaviour {
     }
 
     public void Restart() {
+        StopAllCoroutines();
         dialogHandler.Restart();
         dialogAudioSource = null;
     }

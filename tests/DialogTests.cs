@@ -82,6 +82,23 @@ public class DialogTests : WorldTest
     }
 
     [Fact]
+    public void OpeningAnotherDialogWhileOneTypesShowsOnlyTheNewOne()
+    {
+        Screens.Title(singleSave: true);
+        StartGame();
+        DialogController panel = DialogManager.OpenDialog<DialogController>("BruceIntro");
+        Engine.Frame();
+        Engine.Frame();
+
+        DialogManager.OpenDialog("BrianIntro");
+        Assert.True(TypedOut(panel));
+        Engine.RunUntil(() => false, 60);
+        Assert.Equal("Brian", panel.characterName.text);
+        Assert.Equal("Brian, chief engineer. This is where ships get built.", panel.dialogText.text);
+        NoExceptions();
+    }
+
+    [Fact]
     public void ABranchShowsItsLinesAndPoppingItReturnsToTheDialog()
     {
         Screens.Title(singleSave: true);
