@@ -233,9 +233,9 @@ public class PlayerController : MonoBehaviour {
 		if(null == prog)
 		{
 			prog = new DialogProgression("dialog.complete", ProgressState.COMPLETE, sequence.title);
+			player.dialogProgression.Add(prog);
 		}
 		prog.SetState(ProgressState.COMPLETE);
-		player.dialogProgression.Add(prog);
 	}
 
 	/// <summary>

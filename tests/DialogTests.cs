@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -178,6 +177,7 @@ public class DialogTests : WorldTest
         ScrollBelow(replay);
         Assert.True(panel.gameObject.activeSelf);
         Assert.True(Engine.RunUntil(() => !panel.gameObject.activeSelf, 60 * 15));
+        Assert.Single(SaveManager.PlayerController().player.dialogProgression, p => p.GetResource() == "BruceIntro");
         NoExceptions();
     }
 
