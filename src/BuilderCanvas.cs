@@ -1048,6 +1048,9 @@ public class builderCanvas : MonoBehaviour
         energy = 0;
         blockTotal = 0;
         cpuCount = 0;
+        Array.Clear(hullButtonTrack, 0, hullButtonTrack.Length);
+        Array.Clear(systemButtonTrack, 0, systemButtonTrack.Length);
+        Array.Clear(equipButtonTrack, 0, equipButtonTrack.Length);
 
         currentTool = ' ';
 
