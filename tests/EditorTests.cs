@@ -9,7 +9,6 @@ using System.Linq;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -263,6 +262,7 @@ public class EditorTests : WorldTest
         builderCanvas canvas = Open();
         builderCell mount = Cell(4, 3), wedge = Cell(6, 4);
         int blocks = canvas.blockTotal;
+        string colour = wedge.cState;
 
         Object.FindObjectOfType<builderButton>().isClicked();
         mount.isClicked();
@@ -276,7 +276,7 @@ public class EditorTests : WorldTest
 
         for (int i = 0; i < 4; i++) canvas.undoAction();
         Assert.Equal(new[] { "0", "9", "10" }, new[] { mount.bState, mount.sState, mount.wState });
-        Assert.Equal(new[] { "1", "1" }, new[] { wedge.bState, "" + wedge.fState });
+        Assert.Equal(new[] { "1", "1", colour }, new[] { wedge.bState, "" + wedge.fState, wedge.cState });
         Assert.Equal(blocks, canvas.blockTotal);
 
         Place(SYSTEM, 4, 4, 4);
@@ -415,8 +415,8 @@ public class EditorTests : WorldTest
         Place(HULL, 0, 0, 3);
         canvas.updateFile();
         canvas.exitCheck();
-        Assert.True(Engine.RunUntil(() => IsLoaded(SceneIndex.UI_HANGER)));
         Assert.False(canvas.exitConfirm.activeSelf);
+        Assert.True(Engine.RunUntil(() => IsLoaded(SceneIndex.UI_HANGER)));
         NoExceptions();
     }
 }
