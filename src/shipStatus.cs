@@ -211,17 +211,17 @@ public class shipStatus : MonoBehaviour {
 				}
 				switch (tempMirrors [i])
 				{
-				case "00":
+				case "0":
 				default:
 					mirror = new Vector3 (1, 1, 1);
 					break;
-				case "10":
+				case "1":
 					mirror = new Vector3 (-1, 1, 1);
 					break;
-				case "01":
+				case "2":
 					mirror = new Vector3 (1, -1, 1);
 					break;
-				case "11":
+				case "3":
 					mirror = new Vector3 (-1, -1, 1);
 					break;
 				}
