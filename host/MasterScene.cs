@@ -44,6 +44,8 @@ public static class MasterScene
         saveManager.inventoryController = inventory;
         player.player = NewPlayer();
         saveLoad.newGameDefaults = new SaveFile { player = NewPlayer() };
+        // A new game opens the first mission; levelComplete unlocks each next one.
+        saveLoad.newGameDefaults.player.levelProgression.Add(new PlayerLevel { levelID = 1, unlock = true });
         saveLoad.defaultShips = DefaultShips();
 
         new GameObject("EventManager").AddComponent<EventManager>();
