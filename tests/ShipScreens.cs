@@ -1,7 +1,8 @@
 /*
- * The hangar scene as its Inspector holds it (scene files are not written): its own
- * EventSystem (MASTER's goes with the first scene change) and the BlockLib of
- * block prefabs the ship previews read; the ship panels; and the buttons' persistent listeners.
+ * The hangar and level select scenes as their Inspectors hold them (scene files are not written):
+ * each with its own EventSystem (MASTER's goes with the first scene change) and the BlockLib of
+ * block prefabs the ship previews read; the ship panels; the level map, grid, info and take-off
+ * button; and the buttons' persistent listeners.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -16,6 +17,15 @@ public static class ShipScreens
         public HangerController hangar;
         public Button levelSelect, shop, back, confirmDelete;
     }
+
+    public sealed class LevelSelectScene
+    {
+        public LevelController controller;
+        public Button takeOff, back;
+    }
+
+    /// <summary>The levels the map texture marks (red channel = level ID); the tutorial's 0 and the credits' 11 are not on it.</summary>
+    public static readonly int[] MapLevels = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 };
 
     static GameObject Child(GameObject parent, string name, bool active = true)
     {
@@ -136,5 +146,68 @@ public static class ShipScreens
         ButtonOn(panel, "Edit", select.editShip);
         ButtonOn(panel, "Delete", select.deleteButton);
         return select;
+    }
+
+    /// <summary>A UI element that plays its sounds through AudioSourceLinkUI (no clips shipped: every slot empty).</summary>
+    static void Sounds(GameObject go)
+    {
+        go.AddComponent<AudioSource>();
+        go.AddComponent<AudioSourceLinkUI>().clips = new AudioClip[8];
+    }
+
+    /// <summary>
+    /// Level select: LevelController with its map (a texture marking MapLevels), grid, info and ship
+    /// info on one object, the selected ship's preview, and the Take off / Back buttons.
+    /// </summary>
+    public static LevelSelectScene LevelSelect()
+    {
+        var scene = new LevelSelectScene();
+        Engine.RegisterScene((int)SceneIndex.UI_LEVEL_SELECT, () =>
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            BlockLib();
+            GameObject canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler));
+            GameObject select = Child(canvas, "LevelSelect");
+
+            LevelIndicatorMap map = select.AddComponent<LevelIndicatorMap>();
+            map.map = new Texture2D(16, 4);
+            Color32[] pixels = map.map.GetPixels32();
+            foreach (int level in MapLevels) pixels[level] = new Color32((byte)level, 0, 0, 255);
+            map.map.SetPixels32(pixels);
+            map.image = Child(select, "Map").AddComponent<Image>();
+            map.image.sprite = Sprite.Blank();
+            map.image.rectTransform.sizeDelta = new Vector2(64, 64);
+            map.indicatorParent = map.image.gameObject;
+            map.indicatorPrefab = Engine.Prefab("Indicator", go =>
+            {
+                LevelIndicator indicator = go.AddComponent<LevelIndicator>();
+                indicator.onGameObject = Child(go, "On", false);
+                indicator.offGameObject = Child(go, "Off");
+                Sounds(go);
+            });
+
+            LevelGrid grid = select.AddComponent<LevelGrid>();
+            grid.grid = Child(select, "Grid");
+            grid.tilePrefab = Engine.Prefab("Tile", go =>
+            {
+                LevelGridTile tile = go.AddComponent<LevelGridTile>();
+                tile.frame = Child(go, "Frame").AddComponent<Image>();
+                tile.icon = Child(go, "Icon").AddComponent<Image>();
+                Sounds(go);
+            });
+
+            LevelInfo info = select.AddComponent<LevelInfo>();
+            info.title = Child(select, "Title").AddComponent<Text>();
+            info.image = Child(select, "Image").AddComponent<Image>();
+            info.description = Child(select, "Description").AddComponent<Text>();
+
+            ShipInfo ship = select.AddComponent<ShipInfo>();
+            LevelController controller = scene.controller = select.AddComponent<LevelController>();
+            controller.shipImage = Preview(select);
+            controller.quitTutorial = Child(canvas, "QuitTutorial", false);
+            ship.takeOff = scene.takeOff = ButtonOn(canvas, "TakeOff", controller.TakeOff);
+            scene.back = ButtonOn(canvas, "Back", controller.BackToHanger);
+        });
+        return scene;
     }
 }
