@@ -88,16 +88,15 @@ public class HangarTests : WorldTest
     }
 
     [Theory]
-    [InlineData("Edit", SceneIndex.UI_EDITOR)]
+    [InlineData("Ships/Ship2/Edit", SceneIndex.UI_EDITOR)]
     [InlineData("Shop", SceneIndex.UI_SHOP_MENU)]
     [InlineData("Back", SceneIndex.TITLE_SCREEN)]
     public void TheButtonsLoadTheirScreens(string button, SceneIndex screen)
     {
         ShipScreens.HangarScene scene = Open();
 
-        if (button == "Edit") Click(scene.hangar.panels[2], button);
-        else (button == "Shop" ? scene.shop : scene.back).onClick.Invoke();
+        scene.hangar.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.True(Engine.RunUntil(() => ShipScreens.Active(screen)));
-        if (button == "Edit") Assert.Equal(SaveManager.PlayerController().player.blueprints[2], PlayerPrefs.GetString("ShipFile"));
+        Assert.Equal(screen == SceneIndex.UI_EDITOR ? 2 : 0, PlayerPrefs.GetInt("ShipSelected"));
     }
 }

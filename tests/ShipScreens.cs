@@ -15,7 +15,7 @@ public static class ShipScreens
     public sealed class HangarScene
     {
         public HangerController hangar;
-        public Button levelSelect, shop, back, confirmDelete;
+        public Button levelSelect, confirmDelete;
     }
 
     public sealed class LevelSelectScene
@@ -116,8 +116,8 @@ public static class ShipScreens
             scene.confirmDelete.onClick.AddListener(() => hangar.deleteConfirm.SetActive(false));
             hangar.quitTutorial = Child(canvas, "QuitTutorial", false);
             scene.levelSelect = ButtonOn(canvas, "LevelSelect", hangar.LoadLevelSelect);
-            scene.shop = ButtonOn(canvas, "Shop", hangar.LoadShop);
-            scene.back = ButtonOn(canvas, "Back", hangar.BackToTitle);
+            ButtonOn(canvas, "Shop", hangar.LoadShop);
+            ButtonOn(canvas, "Back", hangar.BackToTitle);
         });
         return scene;
     }
