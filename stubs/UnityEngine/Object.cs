@@ -18,7 +18,13 @@ namespace UnityEngine
         internal bool destroyed;
         internal bool destroyPending;
 
-        public string name { get; set; } = "";
+        string objectName = "";
+
+        public virtual string name
+        {
+            get { return objectName; }
+            set { objectName = value; }
+        }
 
         public int GetInstanceID() { return instanceId; }
 
@@ -119,7 +125,6 @@ namespace UnityEngine
         internal void AttachComponent(Component c)
         {
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
         }
 
@@ -163,6 +168,13 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return gameObject.transform; } }
+
+        /// <summary>A component's name is its GameObject's.</summary>
+        public override string name
+        {
+            get { return owner != null ? owner.name : base.name; }
+            set { if (owner != null) owner.name = value; else base.name = value; }
+        }
 
         public string tag
         {
