@@ -1,7 +1,8 @@
 /*
  * J8 Ship editor: the UI_EDITOR scene built as its Inspector holds it (MainCanvas with its cell
  * prefab, BlockLib with the block prefabs, the five palettes, stats, notices, colour picker and
- * presets), opened on the design the hangar selected and driven by the player's clicks.
+ * presets, its EventSystem and the tutorial's highlights), opened on the design the hangar
+ * selected and driven by the player's clicks.
  */
 using System;
 using System.IO;
@@ -41,7 +42,7 @@ public class EditorTests : WorldTest
         }).GetComponent<T>();
     }
 
-    static void EditorScene()
+    internal static void EditorScene()
     {
         GameObject cell = Engine.Prefab("Cell", go =>
         {
@@ -60,6 +61,9 @@ public class EditorTests : WorldTest
         });
         Screens.Scene(SceneIndex.UI_EDITOR, root =>
         {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            foreach (string highlight in new[] { "Highlight-Blocks", "Highlight-Grid", "Highlight-Save", "Highlight-Exit" })
+                Child<Image>(root, highlight, false);
             blockLib lib = Child<blockLib>(root, "BlockLib");
             lib.HullBlocks = Enumerable.Range(0, 7).Select(i => Block<Static_Block>("Hull", i, (b, n) => b.isWing = n >= 4)).ToArray();
             lib.SystemBlocks = Enumerable.Range(0, 12).Select(i => Block<system_block>("System", i, (b, n) =>
@@ -171,12 +175,12 @@ public class EditorTests : WorldTest
         return Object.FindObjectOfType<builderCanvas>();
     }
 
-    static builderCell Cell(int x, int y)
+    internal static builderCell Cell(int x, int y)
     {
         return Object.FindObjectsOfType<builderCell>().Single(c => c.xpos == x && c.ypos == y);
     }
 
-    static blockButton Part(blockSelect.blockType type, int id)
+    internal static blockButton Part(blockSelect.blockType type, int id)
     {
         Object.FindObjectOfType<blockTypeSelect>().setBlockType((int)type);
         Engine.Frame();
@@ -184,7 +188,7 @@ public class EditorTests : WorldTest
     }
 
     /// <summary>Picks a part from its palette and left-clicks a cell with it.</summary>
-    static void Place(blockSelect.blockType type, int id, int x, int y)
+    internal static void Place(blockSelect.blockType type, int id, int x, int y)
     {
         Part(type, id).pressed();
         Cell(x, y).isClicked();

@@ -2,7 +2,8 @@
  * The hangar and level select scenes as their Inspectors hold them (scene files are not written):
  * each with its own EventSystem (MASTER's goes with the first scene change) and the BlockLib of
  * block prefabs the ship previews read; the ship panels; the level map, grid, info and take-off
- * button; and the buttons' persistent listeners.
+ * button; the tutorial's highlights and level select's quit-tutorial button; and the buttons'
+ * persistent listeners.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -21,7 +22,7 @@ public static class ShipScreens
     public sealed class LevelSelectScene
     {
         public LevelController controller;
-        public Button takeOff, back;
+        public Button takeOff, back, quitTutorial;
     }
 
     /// <summary>The levels the map texture marks (red channel = level ID); the tutorial's 0 and the credits' 11 are not on it.</summary>
@@ -115,6 +116,9 @@ public static class ShipScreens
             scene.confirmDelete = ButtonOn(hangar.deleteConfirm, "Confirm", hangar.deleteShip);
             scene.confirmDelete.onClick.AddListener(() => hangar.deleteConfirm.SetActive(false));
             hangar.quitTutorial = Child(canvas, "QuitTutorial", false);
+            GameObject highlights = Child(canvas, "Hanger");
+            Child(highlights, "Highlight-Edit", false);
+            Child(highlights, "Highlight-Level", false);
             scene.levelSelect = ButtonOn(canvas, "LevelSelect", hangar.LoadLevelSelect);
             ButtonOn(canvas, "Shop", hangar.LoadShop);
             ButtonOn(canvas, "Back", hangar.BackToTitle);
@@ -205,6 +209,9 @@ public static class ShipScreens
             LevelController controller = scene.controller = select.AddComponent<LevelController>();
             controller.shipImage = Preview(select);
             controller.quitTutorial = Child(canvas, "QuitTutorial", false);
+            scene.quitTutorial = ButtonOn(controller.quitTutorial, "Quit", controller.quitTutorial.AddComponent<TutorialSequencer>().endTutorial);
+            scene.quitTutorial.onClick.AddListener(controller.quitTutorial.AddComponent<TutorialExit>().exit);
+            Child(canvas, "Highlight-Level", false);
             ship.takeOff = scene.takeOff = ButtonOn(canvas, "TakeOff", controller.TakeOff);
             scene.back = ButtonOn(canvas, "Back", controller.BackToHanger);
         });
