@@ -1,0 +1,221 @@
+/*
+ * J16 Tutorial: a new game through the title starts TutorialController at INTRO; each step waits
+ * for its scene, opens its dialog, shows its highlight (a child of "/Canvas" named by graphicID)
+ * and waits for the player's action on the object named by interactionID. The start scene holds
+ * the "TutorialPrompt" (start / skip through TutorialSequencer); the tutorial's level needs no
+ * more than its scene for the tutorial's own check (back in the hangar).
+ */
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static blockSelect.blockType;
+using Step = TutorialController.TutorialStep;
+
+public class TutorialTests : WorldTest
+{
+    static ShipScreens.HangarScene hangar;
+    static ShipScreens.LevelSelectScene levelSelect;
+    static Button start, skip;
+
+    /// <summary>Every screen the tutorial passes, then a new game named on the title screen.</summary>
+    static void NewGame()
+    {
+        Screens.Title(singleSave: true);
+        Screens.Scene(SceneIndex.UI_START_TUTORIAL, canvas =>
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            GameObject prompt = MasterScene.Child<TutorialSequencer>(canvas, "TutorialPrompt").gameObject;
+            start = MasterScene.Child<Button>(prompt, "Start");
+            start.onClick.AddListener(prompt.GetComponent<TutorialSequencer>().StartTutorial);
+            start.onClick.AddListener(() => prompt.SetActive(false));
+            skip = MasterScene.Child<Button>(prompt, "Skip");
+            skip.onClick.AddListener(prompt.GetComponent<TutorialSequencer>().endTutorial);
+        });
+        hangar = ShipScreens.Hangar();
+        levelSelect = ShipScreens.LevelSelect();
+        EditorTests.EditorScene();
+        Screens.Scene(SceneIndex.TUTORIAL);
+        StartGame();
+        TitleMenuController title = Object.FindObjectOfType<TitleMenuController>();
+        title.storyButton.onClick.Invoke();
+        title.NewGameButton.onClick.Invoke();
+        Object.FindObjectOfType<PromptPopup>().confirmButton.onClick.Invoke();
+    }
+
+    static DialogController Dialog() { return Object.FindObjectOfType<DialogController>(); }
+
+    /// <summary>Waits for the step and its dialog, closes the dialog and waits for the step's highlight.</summary>
+    static GameObject Shows(Step step, string dialog, string highlight = null)
+    {
+        Assert.True(Engine.RunUntil(() => TutorialController.GetCurrentStep() == step && Dialog() != null), "no dialog at " + step);
+        Assert.Equal(dialog, Dialog().GetCurrentSequence().title);
+        Engine.Frame();
+        Dialog().closeBtn.onClick.Invoke();
+        GameObject shown = highlight == null ? null : GameObject.Find("/Canvas").transform.Find(highlight).gameObject;
+        Assert.True(Engine.RunUntil(() => shown == null || shown.activeSelf), highlight);
+        Engine.RunUntil(() => false, 2);
+        return shown;
+    }
+
+    static void Click(shipSelect panel, string button) { panel.transform.Find(button).GetComponent<Button>().onClick.Invoke(); }
+
+    static int Owned<T>(int id) where T : ItemDataAbstract { return SaveManager.InventoryController().GetQuantityByID<T>(id); }
+
+    /// <summary>The parts owned: hull 0 and wing 4, systems 0-3 and 8, plasma and rocket.</summary>
+    static int[] Parts()
+    {
+        return new[] { Owned<HullData>(0), Owned<HullData>(4), Owned<SystemData>(0), Owned<SystemData>(1), Owned<SystemData>(2),
+            Owned<SystemData>(3), Owned<SystemData>(8), Owned<EquipmentData>(0), Owned<EquipmentData>(1) };
+    }
+
+    static string ShipFile(int index) { return OSController.ShipSavePath() + SaveManager.PlayerController().player.blueprints[index]; }
+
+    /// <summary>
+    /// Plays the first stage: the intro and its prompt, the hangar (the first slot blanked to build
+    /// on), the editor's hull, system, save and exit steps, and the hangar's way to level select.
+    /// </summary>
+    static void FirstStage()
+    {
+        NewGame();
+        Shows(Step.INTRO, "Intro");
+        Engine.RunUntil(() => false, 5);
+        Assert.Equal(Step.INTRO, TutorialController.GetCurrentStep());
+        start.onClick.Invoke();
+
+        Shows(Step.HANGAR, "Hangar", "Hanger/Highlight-Edit");
+        Assert.Equal(new[] { 3, 0, 1, 1, 1, 0, 0, 0, 0 }, Parts());
+        shipSelect first = hangar.hangar.panels[0];
+        Click(first, "Delete");
+        hangar.confirmDelete.onClick.Invoke();
+        Click(first, "Edit");
+
+        Shows(Step.HULL_SELECT, "Hull_Select", "Highlight-Blocks");
+        EditorTests.Part(HULL, 0).pressed();
+        GameObject grid = Shows(Step.HULL_PLACE, "Hull_Place", "Highlight-Grid");
+        Assert.False(GameObject.Find("/Canvas").transform.Find("Highlight-Blocks").gameObject.activeSelf);
+        EditorTests.Cell(3, 2).isClicked();
+        EditorTests.Cell(3, 3).isClicked();
+        Engine.RunUntil(() => false, 5);
+        Assert.Equal(Step.HULL_PLACE, TutorialController.GetCurrentStep());
+        EditorTests.Cell(3, 4).isClicked();
+
+        Shows(Step.SYS_SELECT, "Sys_Select", "Highlight-Blocks");
+        Assert.False(grid.activeSelf);
+        EditorTests.Part(SYSTEM, 0).pressed();
+        Shows(Step.SYS_PLACE, "Sys_Place", "Highlight-Grid");
+        EditorTests.Cell(3, 3).isClicked();
+        EditorTests.Place(SYSTEM, 2, 3, 4);
+        Engine.RunUntil(() => false, 5);
+        Assert.Equal(Step.SYS_PLACE, TutorialController.GetCurrentStep());
+        EditorTests.Place(SYSTEM, 1, 3, 2);
+
+        Shows(Step.SAVE, "Save", "Highlight-Save");
+        builderCanvas canvas = Object.FindObjectOfType<builderCanvas>();
+        canvas.updateFile();
+        Shows(Step.EXIT, "Exit", "Highlight-Exit");
+        canvas.exitCheck();
+
+        Shows(Step.HANGAR2, "Hangar2", "Hanger/Highlight-Level");
+        hangar.levelSelect.onClick.Invoke();
+        Shows(Step.LEVEL, "Level", "Highlight-Level");
+    }
+
+    [Fact]
+    public void J16_ANewGameWalksTheTutorialFromTheIntroThroughTheEditorAndItsLevelToTheSecondStage()
+    {
+        FirstStage();
+
+        levelSelect.takeOff.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.TUTORIAL)));
+        Assert.Equal(Step.GAME, TutorialController.GetCurrentStep());
+        MasterController.LoadSceneSingle(SceneIndex.UI_HANGER);  // as the level's results screen does when the player continues
+
+        Shows(Step.HULL_SELECT2, "Hull_Select2", "Highlight-Blocks");
+        Assert.True(ShipScreens.Active(SceneIndex.UI_EDITOR));
+        Assert.Equal(new[] { 6, 0, 1, 1, 1, 2, 1, 1, 0 }, Parts());
+        Assert.Equal(6, Object.FindObjectOfType<builderCanvas>().blockTotal);
+        NoExceptions();
+    }
+
+    /// <summary>
+    /// Quitting restores the first ship to the base default and loads the hangar, gifting the parts of
+    /// the stages not yet given: all three from the start prompt, the second and third from level select.
+    /// </summary>
+    [Fact]
+    public void QuittingRestoresTheDefaultShipGiftsTheStagesNotGivenAndLoadsTheHangar()
+    {
+        string baseDefault = string.Concat(File.ReadAllLines(Path.Combine(Application.dataPath, "Content/Ships/Player/BaseDefault.json")));
+        FirstStage();
+        levelSelect.back.onClick.Invoke();
+        Engine.RunUntil(() => false, 5);
+        Assert.True(ShipScreens.Active(SceneIndex.UI_LEVEL_SELECT));
+        Assert.True(levelSelect.controller.quitTutorial.activeSelf);
+
+        levelSelect.quitTutorial.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_HANGER) && Object.FindObjectOfType<HangerController>() != null));
+        Assert.False(TutorialController.IsTutorialActive());
+        Assert.Equal(Step.INIT, TutorialController.GetCurrentStep());
+        Assert.Equal(baseDefault, File.ReadAllText(ShipFile(0)));
+        Assert.Equal(-1, PlayerPrefs.GetInt("TutorialStep"));
+        Assert.Equal(new[] { 8, 5, 1, 1, 1, 3, 2, 1, 1 }, Parts());
+        NoExceptions();
+
+        Restart(wipe: true);
+        NewGame();
+        Shows(Step.INTRO, "Intro");
+        skip.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_HANGER) && Object.FindObjectOfType<HangerController>() != null));
+        Assert.False(TutorialController.IsTutorialActive());
+        Assert.Equal(baseDefault, File.ReadAllText(ShipFile(0)));
+        Assert.Equal(new[] { 8, 5, 1, 1, 1, 3, 2, 1, 1 }, Parts());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void WhileItRunsOnlyTheStepsOwnAndNextScenesLoad()
+    {
+        NewGame();
+        Shows(Step.INTRO, "Intro");
+        start.onClick.Invoke();
+        Shows(Step.HANGAR, "Hangar", "Hanger/Highlight-Edit");
+
+        foreach (string button in new[] { "Back", "Shop", "LevelSelect" })
+        {
+            hangar.hangar.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+            Engine.RunUntil(() => false, 5);
+            Assert.True(ShipScreens.Active(SceneIndex.UI_HANGER), button);
+        }
+        Click(hangar.hangar.panels[1], "Edit");
+        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_EDITOR)));
+
+        TutorialController.StopState();
+        MasterController.LoadSceneSingle(SceneIndex.UI_SHOP_MENU);
+        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_SHOP_MENU)));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void DoneEndsTheTutorialWithBrucesDialogAndFreesTheScenes()
+    {
+        NewGame();
+        Shows(Step.INTRO, "Intro");
+        start.onClick.Invoke();
+        Shows(Step.HANGAR, "Hangar", "Hanger/Highlight-Edit");
+
+        // The steps the screens cannot walk: the third training level has just brought the player back.
+        TutorialController tutorial = Object.FindObjectOfType<TutorialController>();
+        typeof(TutorialController).GetField("currentIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tutorial, (int)Step.GAME3);
+        tutorial.currentStep = Step.GAME3;
+        Assert.True(Engine.RunUntil(() => !TutorialController.IsTutorialActive()));
+        Assert.Equal(Step.INIT, TutorialController.GetCurrentStep());
+        Assert.Equal("BruceIntro_ex", Dialog().GetCurrentSequence().title);
+
+        hangar.hangar.transform.Find("Back").GetComponent<Button>().onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.TITLE_SCREEN)));
+        NoExceptions();
+    }
+}
