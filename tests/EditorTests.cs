@@ -349,7 +349,7 @@ public class EditorTests : WorldTest
         Func<GameObject[]> notices = () => new[] { canvas.readyNotice, canvas.looseNotice, canvas.thrustNotice, canvas.powerNotice, canvas.cpuMissingNotice, canvas.cpuNotice };
         Func<string> shown = () => { Engine.Frame(); return string.Join(",", notices().Where(n => n.activeSelf).Select(n => n.name)); };
         Assert.Equal("readyNotice", shown());
-        Assert.Equal(new[] { "13", "16", "14", "16", "20" }, new[] { canvas.shipInfo.CPU, canvas.shipInfo.CPU_max, canvas.shipInfo.power, canvas.shipInfo.power_max, canvas.shipInfo.thrust }.Select(t => t.text));
+        Assert.Equal(new[] { "143", "176", "14", "16", "20" }, new[] { canvas.shipInfo.CPU, canvas.shipInfo.CPU_max, canvas.shipInfo.power, canvas.shipInfo.power_max, canvas.shipInfo.thrust }.Select(t => t.text));
 
         Part(SYSTEM, 2).pressed();  // the picked part's own stats
         Assert.Equal(new[] { "Thruster", "10" }, new[] { canvas.hullInfo.BlockName.text, canvas.hullInfo.thrust.text });

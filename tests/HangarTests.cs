@@ -32,7 +32,7 @@ public class HangarTests : WorldTest
         Assert.Equal(SaveManager.PlayerController().player.blueprints[1], PlayerPrefs.GetString("ShipFile"));
         Assert.Equal(1, PlayerPrefs.GetInt("ShipValid"));
         Assert.Equal(new[] { false, true, false }, panels.Select(p => p.selectedGraphic.activeSelf));
-        Assert.Equal(new[] { "13", "20" }, new[] { panels[1].cpuOut.text, panels[1].thrustOut.text });
+        Assert.Equal(new[] { "143", "20" }, new[] { panels[1].cpuOut.text, panels[1].thrustOut.text });
         Assert.Equal(new[] { true, true, true, false, false }, new[] { panels[1].rocketIcon, panels[1].laserIcon, panels[1].bombIcon, panels[1].plasmaIcon, panels[1].radarIcon }.Select(i => i.activeSelf));
 
         scene.levelSelect.onClick.Invoke();
