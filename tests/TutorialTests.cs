@@ -2,8 +2,8 @@
  * J16 Tutorial: a new game through the title starts TutorialController at INTRO; each step waits
  * for its scene, opens its dialog, shows its highlight (a child of "/Canvas" named by graphicID)
  * and waits for the player's action on the object named by interactionID. The start scene holds
- * the "TutorialPrompt" (start / skip through TutorialSequencer); the tutorial's level needs no
- * more than its scene for the tutorial's own check (back in the hangar).
+ * the "TutorialPrompt" (start / skip through TutorialSequencer); the tutorial's three levels need
+ * no more than their scenes for the tutorial's own check (back in the hangar).
  */
 using System.IO;
 using System.Linq;
@@ -39,6 +39,8 @@ public class TutorialTests : WorldTest
         levelSelect = ShipScreens.LevelSelect();
         EditorTests.EditorScene();
         Screens.Scene(SceneIndex.TUTORIAL);
+        Screens.Scene(SceneIndex.TUTORIAL2);
+        Screens.Scene(SceneIndex.TUTORIAL3);
         StartGame();
         TitleMenuController title = Object.FindObjectOfType<TitleMenuController>();
         title.storyButton.onClick.Invoke();
@@ -48,13 +50,16 @@ public class TutorialTests : WorldTest
 
     static DialogController Dialog() { return Object.FindObjectOfType<DialogController>(); }
 
-    /// <summary>Waits for the step and its dialog, closes the dialog and waits for the step's highlight.</summary>
+    /// <summary>Waits for the step and its dialog (if it has one), closes the dialog and waits for the step's highlight.</summary>
     static GameObject Shows(Step step, string dialog, string highlight = null)
     {
-        Assert.True(Engine.RunUntil(() => TutorialController.GetCurrentStep() == step && Dialog() != null), "no dialog at " + step);
-        Assert.Equal(dialog, Dialog().GetCurrentSequence().title);
-        Engine.Frame();
-        Dialog().closeBtn.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => TutorialController.GetCurrentStep() == step && (dialog == null || Dialog() != null)), "no dialog at " + step);
+        if (dialog != null)
+        {
+            Assert.Equal(dialog, Dialog().GetCurrentSequence().title);
+            Engine.Frame();
+            Dialog().closeBtn.onClick.Invoke();
+        }
         GameObject shown = highlight == null ? null : GameObject.Find("/Canvas").transform.Find(highlight).gameObject;
         Assert.True(Engine.RunUntil(() => shown == null || shown.activeSelf), highlight);
         Engine.RunUntil(() => false, 2);
@@ -124,20 +129,103 @@ public class TutorialTests : WorldTest
         Shows(Step.LEVEL, "Level", "Highlight-Level");
     }
 
-    [Fact]
-    public void J16_ANewGameWalksTheTutorialFromTheIntroThroughTheEditorAndItsLevelToTheSecondStage()
+    /// <summary>Takes off from level select into the training level and returns to the hangar, as its results screen does when the player continues.</summary>
+    static void TakeOff(SceneIndex level, Step game)
     {
-        FirstStage();
-
         levelSelect.takeOff.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.TUTORIAL)));
-        Assert.Equal(Step.GAME, TutorialController.GetCurrentStep());
-        MasterController.LoadSceneSingle(SceneIndex.UI_HANGER);  // as the level's results screen does when the player continues
+        Assert.True(Engine.RunUntil(() => ShipScreens.Active(level)));
+        Assert.Equal(game, TutorialController.GetCurrentStep());
+        MasterController.LoadSceneSingle(SceneIndex.UI_HANGER);
+    }
 
+    /// <summary>
+    /// Plays the second stage with the parts Tutorial2.json gifts, beside the first stage's column:
+    /// three hull blocks, two capacitors and a weapon mount on them, the plasma cannon on the mount;
+    /// then save, exit and the hangar's way to level select.
+    /// </summary>
+    static void SecondStage()
+    {
         Shows(Step.HULL_SELECT2, "Hull_Select2", "Highlight-Blocks");
         Assert.True(ShipScreens.Active(SceneIndex.UI_EDITOR));
         Assert.Equal(new[] { 6, 0, 1, 1, 1, 2, 1, 1, 0 }, Parts());
-        Assert.Equal(6, Object.FindObjectOfType<builderCanvas>().blockTotal);
+        builderCanvas canvas = Object.FindObjectOfType<builderCanvas>();
+        Assert.Equal(6, canvas.blockTotal);
+        EditorTests.Part(HULL, 0).pressed();
+        Shows(Step.HULL_PLACE2, "Hull_Place2", "Highlight-Grid");
+        foreach (int y in new[] { 2, 3, 4 }) EditorTests.Cell(4, y).isClicked();
+
+        Shows(Step.SYS_SELECT2, "Sys_Select2", "Highlight-Blocks");
+        EditorTests.Part(SYSTEM, 3).pressed();
+        Shows(Step.SYS_PLACE2, "Sys_Place2", "Highlight-Grid");
+        EditorTests.Cell(4, 2).isClicked();
+        EditorTests.Cell(4, 4).isClicked();
+        EditorTests.Place(SYSTEM, 8, 4, 3);
+
+        Shows(Step.EQ_SELECT, "Eq_Select", "Highlight-Blocks");
+        EditorTests.Part(EQUIPMENT, 0).pressed();
+        Shows(Step.EQ_PLACE, null, "Highlight-Grid");
+        EditorTests.Cell(4, 3).isClicked();
+
+        Shows(Step.SAVE2, "Save2", "Highlight-Save");
+        canvas.updateFile();
+        Shows(Step.EXIT2, "Exit2", "Highlight-Exit");
+        canvas.exitCheck();
+        Shows(Step.HANGAR3, "Hangar3", "Hanger/Highlight-Level");
+        hangar.levelSelect.onClick.Invoke();
+        Shows(Step.LEVEL2, "Level2", "Highlight-Level");
+    }
+
+    /// <summary>
+    /// Plays the third stage with the parts Tutorial3.json gifts: wings and two hull blocks around the
+    /// ship, a capacitor and a weapon mount on those blocks; the ship, ready with 22 blocks, is held
+    /// short of the CPU the stage asks until the rocket launcher sits on the mount. Then save, exit
+    /// and the hangar's way to level select.
+    /// </summary>
+    static void ThirdStage()
+    {
+        Shows(Step.WNG_SELECT, "Wng_Select", "Highlight-Blocks");
+        Assert.Equal(new[] { 8, 5, 1, 1, 1, 3, 2, 1, 1 }, Parts());
+        builderCanvas canvas = Object.FindObjectOfType<builderCanvas>();
+        EditorTests.Part(WING, 4).pressed();
+        Shows(Step.WNG_PLACE, null, "Highlight-Grid");
+        foreach (var (x, y) in new[] { (2, 2), (5, 2), (2, 4), (5, 4) }) EditorTests.Cell(x, y).isClicked();
+        EditorTests.Place(HULL, 0, 2, 3);
+        EditorTests.Place(HULL, 0, 5, 3);
+        EditorTests.Place(WING, 4, 1, 3);
+
+        Shows(Step.SYS_SELECT3, "Sys_Select3", "Highlight-Blocks");
+        EditorTests.Part(SYSTEM, 3).pressed();
+        Shows(Step.SYS_PLACE3, null, "Highlight-Grid");
+        EditorTests.Cell(2, 3).isClicked();
+        EditorTests.Place(SYSTEM, 8, 5, 3);
+
+        Shows(Step.EQ_SELECT2, "Eq_Select2", "Highlight-Blocks");
+        EditorTests.Part(EQUIPMENT, 1).pressed();
+        Shows(Step.EQ_PLACE2, null, "Highlight-Grid");
+        Engine.RunUntil(() => false, 5);
+        Assert.True(canvas.readyNotice.activeSelf && canvas.blockTotal == 22);
+        Assert.Equal(Step.EQ_PLACE2, TutorialController.GetCurrentStep());
+        EditorTests.Cell(5, 3).isClicked();
+
+        Shows(Step.SAVE3, "Save3", "Highlight-Save");
+        canvas.updateFile();
+        Shows(Step.EXIT3, null, "Highlight-Exit");
+        canvas.exitCheck();
+        Shows(Step.HANGAR4, "Hangar4", "Hanger/Highlight-Level");
+        hangar.levelSelect.onClick.Invoke();
+        Shows(Step.LEVEL3, "Level3", "Highlight-Level");
+    }
+
+    [Fact]
+    public void J16_ANewGamePlaysTheTutorialThroughItsThreeEditorStagesAndTrainingLevels()
+    {
+        FirstStage();
+        TakeOff(SceneIndex.TUTORIAL, Step.GAME);
+        SecondStage();
+        TakeOff(SceneIndex.TUTORIAL2, Step.GAME2);
+        ThirdStage();
+        TakeOff(SceneIndex.TUTORIAL3, Step.GAME3);
+
         NoExceptions();
     }
 
