@@ -179,6 +179,7 @@ public class TutorialController : SingletonMonoBehavior<TutorialController>
         switch(step)
         {
             case TutorialStep.INTRO:
+            case TutorialStep.HANGAR5:
                 status =  (globalTutorialState
                         && elementObject != null
                         && !elementObject.activeInHierarchy);
@@ -670,10 +671,11 @@ public class TutorialController : SingletonMonoBehavior<TutorialController>
                 break;
             case TutorialStep.HANGAR5:
                 loadScene = SceneIndex.UI_HANGER;
+                ingameStep = false;
                 useDialoge = true;
                 sceneChange = false;
                 textID = "Hangar5";
-                hasInteraction = true;
+                hasInteraction = false;
                 hasGraphic = false;
                 break;
         }

@@ -7,7 +7,6 @@
  */
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -226,6 +225,12 @@ public class TutorialTests : WorldTest
         ThirdStage();
         TakeOff(SceneIndex.TUTORIAL3, Step.GAME3);
 
+        Shows(Step.HANGAR5, "Hangar5");
+        Assert.True(Engine.RunUntil(() => !TutorialController.IsTutorialActive()));
+        Assert.Equal(Step.INIT, TutorialController.GetCurrentStep());
+        Assert.Equal("BruceIntro_ex", Dialog().GetCurrentSequence().title);
+        hangar.hangar.transform.Find("Back").GetComponent<Button>().onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.TITLE_SCREEN)));
         NoExceptions();
     }
 
@@ -283,27 +288,6 @@ public class TutorialTests : WorldTest
         TutorialController.StopState();
         MasterController.LoadSceneSingle(SceneIndex.UI_SHOP_MENU);
         Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_SHOP_MENU)));
-        NoExceptions();
-    }
-
-    [Fact]
-    public void DoneEndsTheTutorialWithBrucesDialogAndFreesTheScenes()
-    {
-        NewGame();
-        Shows(Step.INTRO, "Intro");
-        start.onClick.Invoke();
-        Shows(Step.HANGAR, "Hangar", "Hanger/Highlight-Edit");
-
-        // The steps the screens cannot walk: the third training level has just brought the player back.
-        TutorialController tutorial = Object.FindObjectOfType<TutorialController>();
-        typeof(TutorialController).GetField("currentIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tutorial, (int)Step.GAME3);
-        tutorial.currentStep = Step.GAME3;
-        Assert.True(Engine.RunUntil(() => !TutorialController.IsTutorialActive()));
-        Assert.Equal(Step.INIT, TutorialController.GetCurrentStep());
-        Assert.Equal("BruceIntro_ex", Dialog().GetCurrentSequence().title);
-
-        hangar.hangar.transform.Find("Back").GetComponent<Button>().onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.TITLE_SCREEN)));
         NoExceptions();
     }
 }
