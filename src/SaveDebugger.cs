@@ -14,6 +14,8 @@ public class SaveDebugger : MonoBehaviour
 
   void Awake() {
     logTxt = this.GetComponent<Text>();
+    player_controller = saveload_controller.GetComponent<PlayerController>();
+    item_factory = ItemFactory.Instance;
   }
 
 	// Use this for initialization
