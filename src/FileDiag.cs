@@ -40,7 +40,7 @@ public class FileDiag : MonoBehaviour {
 		GameObject prefab;
 		FileInput tInput = new FileInput();
 		foreach (FileInfo file in folderContents) {
-			tInput.getFile(file.Name);
+			tInput.getFile(file.FullName);
 			JSONNode jNode = JSON.Parse (tInput.FileContents);
 			fileNames[index] = jNode["name"].Value;
 			fileContents[index] = tInput.FileContents;
