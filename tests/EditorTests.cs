@@ -134,7 +134,7 @@ public class EditorTests : WorldTest
     /// A new game (its tutorial stopped as loading a save stops it) owning spare parts, then the
     /// hangar's selection of the second design and its Edit button.
     /// </summary>
-    static builderCanvas Open(Action<Player> before = null)
+    internal static builderCanvas Open(Action<Player> before = null)
     {
         Screens.Title(singleSave: true);
         Screens.Scene(SceneIndex.UI_START_TUTORIAL);
