@@ -18,7 +18,14 @@ namespace UnityEngine
         internal bool destroyed;
         internal bool destroyPending;
 
-        public string name { get; set; } = "";
+        string objectName = "";
+
+        // As in Unity, a component's name is its GameObject's name.
+        public string name
+        {
+            get { return this is Component c && !ReferenceEquals(c.gameObject, null) ? c.gameObject.name : objectName; }
+            set { if (this is Component c && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else objectName = value; }
+        }
 
         public int GetInstanceID() { return instanceId; }
 

@@ -11,9 +11,12 @@ namespace UnityEngine
 {
     public class Rigidbody2D : Component
     {
+        [SerializeField] private float m_Mass = 1f;
+        [SerializeField] private bool m_IsKinematic;
+
         public Vector2 velocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public bool isKinematic { get; set; }
+        public float mass { get { return m_Mass; } set { m_Mass = value; } }
+        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 
         public void AddForce(Vector2 force)
         {
@@ -23,8 +26,11 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
+        [SerializeField] private bool m_IsTrigger;
+        [SerializeField] private Vector2 m_Offset;
+
+        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
 
         internal virtual Vector2 Size { get { return Vector2.one; } }
 
@@ -52,7 +58,9 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        [SerializeField] private Vector2 m_Size = Vector2.one;
+
+        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
 
         internal override Vector2 Size { get { return size; } }
     }

@@ -70,7 +70,10 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float fixedUnscaledTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        static float fixedStep = 0.02f;
+
+        // Unity keeps the fixed timestep at or above its minimum of 0.0001 seconds.
+        public static float fixedDeltaTime { get { return fixedStep; } set { fixedStep = Math.Max(value, 0.0001f); } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
 
