@@ -126,7 +126,7 @@ public class levelComplete : MonoBehaviour {
         ScoreArea.GetComponent<UnityEngine.UI.Text>().text = "" + level.score;
 
         //Percentage to decimal and penalty for multiple lives
-        float killConvert = (level.killCount / level.killTarget * (1 - 0.1f * (3 - (level.lives + 1))) * 100);
+        float killConvert = ((float)level.killCount / level.killTarget * (1 - 0.1f * (3 - (level.lives + 1))) * 100);
         if (level.gameOver)
             killConvert = 0f;
         if (runOnce) {
