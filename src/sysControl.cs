@@ -110,7 +110,7 @@ public class sysControl : MonoBehaviour
 
         if(!staticimg)
         {
-            Globals.Score = score;
+            if (!endRespawn) Globals.Score = score;
             Globals.lives = lives;
             scoreTextArea.text = "" + score;
             switch(lives)
