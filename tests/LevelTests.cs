@@ -5,23 +5,7 @@ using Object = UnityEngine.Object;
 
 public class LevelTests : LevelTest
 {
-    static readonly Vector3[] Hover = { Vector3.zero, Vector3.zero };
-
-    static Level Play(System.Action<Level> build)
-    {
-        Continue();
-        SelectShip(0);
-        return Play(SceneIndex.LEVEL1, build);
-    }
-
     static bool Broken(shipFrame ship) { return ship.components.Any(b => b && !b.gameObject.activeSelf); }
-
-    static void FireUntil(System.Func<bool> condition)
-    {
-        Input.SetKey(KeyCode.Space, true);
-        Assert.True(Engine.RunUntil(condition));
-        Input.SetKey(KeyCode.Space, false);
-    }
 
     [Fact]
     public void J12_TheSelectedShipFiresByItsKeyBreaksAnEnemyThatDiesAndDropsAndItFliesByItsKeys()
@@ -191,8 +175,6 @@ public class LevelTests : LevelTest
         Assert.True(Engine.RunUntil(() => !drop.GetComponent<SpriteRenderer>().enabled), pickup + " never collected");
         Assert.False(drop.transform.GetChild(0).gameObject.activeSelf);
     }
-
-    static int Items() { return SaveManager.InventoryController().GetItemStacks().Sum(s => ((ItemStack)s).quantity); }
 
     [Fact]
     public void PickupsGiveCreditsALifeBackABombARepairedShipAndAPart()

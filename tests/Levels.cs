@@ -45,7 +45,7 @@ public abstract class LevelTest : WorldTest
     static readonly int[] BombItems = { 8, 9, 10, 11, 16 };
 
     /// <summary>A new game made at the title, then continued into the hangar after a restart.</summary>
-    protected static void Continue()
+    protected static void NewGameInTheHangar()
     {
         Screens.Title(singleSave: true);
         Screens.Scene(SceneIndex.UI_START_TUTORIAL);
@@ -56,6 +56,12 @@ public abstract class LevelTest : WorldTest
         Object.FindObjectOfType<PromptPopup>().confirmButton.onClick.Invoke();
         Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_START_TUTORIAL)));
         Restart();
+        Continue();
+    }
+
+    /// <summary>The title's Load: the latest save continued into the hangar.</summary>
+    protected static void Continue()
+    {
         Screens.Title(singleSave: true);
         Screens.Scene(SceneIndex.UI_HANGER, canvas => new GameObject("EventSystem").AddComponent<EventSystem>());
         StartGame();
@@ -357,6 +363,28 @@ public abstract class LevelTest : WorldTest
     /// <summary>The same scout without its gun.</summary>
     public const string Drone = @"{""gridSize"":2,""gridString"":""0,0,0,0"",""systemString"":""0,2,,"",""weaponString"":"",,,"",
         ""rotationString"":""0,0,0,0"",""mirrorString"":""0,0,0,0"",""colorString"":""FF0000,FF0000,FF0000,FF0000""}";
+
+    /// <summary>An enemy pattern that keeps still.</summary>
+    protected static readonly Vector3[] Hover = { Vector3.zero, Vector3.zero };
+
+    /// <summary>A save continued into the hangar, its first ship selected, and LEVEL1 taken off to.</summary>
+    protected static Level Play(Action<Level> build)
+    {
+        NewGameInTheHangar();
+        SelectShip(0);
+        return Play(SceneIndex.LEVEL1, build);
+    }
+
+    /// <summary>Holds the fire key until the condition holds.</summary>
+    protected static void FireUntil(Func<bool> condition)
+    {
+        Input.SetKey(KeyCode.Space, true);
+        Assert.True(Engine.RunUntil(condition));
+        Input.SetKey(KeyCode.Space, false);
+    }
+
+    /// <summary>How many items the player's inventory holds.</summary>
+    protected static int Items() { return SaveManager.InventoryController().GetItemStacks().Sum(s => ((ItemStack)s).quantity); }
 
     /// <summary>Holds a key down for a number of frames, then lets it go.</summary>
     public static void Hold(KeyCode key, int frames)
