@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class LevelTests : LevelTest
+public class LevelTests : PlayTest
 {
     static bool Broken(shipFrame ship) { return ship.components.Any(b => b && !b.gameObject.activeSelf); }
 

@@ -29,7 +29,7 @@ public class Level
     public shipFrame Player { get { return control.playerBody; } }
 }
 
-public abstract class LevelTest : WorldTest
+public abstract class PlayTest : WorldTest
 {
     /// <summary>Where the level's tracking posts its forms: a receiver on this machine.</summary>
     protected static readonly TelemetryReceiver Telemetry = new TelemetryReceiver();

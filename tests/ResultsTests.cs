@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class ResultsTests : LevelTest
+public class ResultsTests : PlayTest
 {
     static string Text(GameObject area) { return area.GetComponent<UnityEngine.UI.Text>().text; }
 
