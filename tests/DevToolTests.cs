@@ -28,7 +28,6 @@ public class DevToolTests : GameTest
         return tool;
     }
 
-    static bool Active(SceneIndex index) { return At((int)index); }
 
     static bool At(int scene) { return SceneManager.GetActiveScene().buildIndex == scene; }
 

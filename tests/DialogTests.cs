@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -9,31 +8,6 @@ public class DialogTests : WorldTest
 {
     const string Line1 = "Welcome to the hangar, pilot. I'm Bruce, I hand out the missions around here.";
     const string Line2 = "Build a ship with Brian, stock up at Candace's shop, then come see me for a sortie.";
-
-    /// <summary>Makes a new game through the title screen, then restarts and continues it in the hangar.</summary>
-    static void NewGameInTheHangar()
-    {
-        Screens.Title(singleSave: true);
-        Screens.Scene(SceneIndex.UI_START_TUTORIAL);
-        StartGame();
-        TitleMenuController title = Object.FindObjectOfType<TitleMenuController>();
-        title.storyButton.onClick.Invoke();
-        title.NewGameButton.onClick.Invoke();
-        Object.FindObjectOfType<PromptPopup>().confirmButton.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => IsLoaded(SceneIndex.UI_START_TUTORIAL)));
-        Restart();
-        Continue();
-    }
-
-    /// <summary>Continues the latest save from the title screen into a hangar holding a Canvas and an EventSystem.</summary>
-    static void Continue()
-    {
-        Screens.Title(singleSave: true);
-        Screens.Scene(SceneIndex.UI_HANGER, canvas => new GameObject("EventSystem").AddComponent<EventSystem>());
-        StartGame();
-        Object.FindObjectOfType<TitleMenuController>().LoadGameButton.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.UI_HANGER));
-    }
 
     static bool TypedOut(DialogController panel)
     {
@@ -158,7 +132,7 @@ public class DialogTests : WorldTest
             replay.repeatOnReplay = true;
         });
         MasterController.LoadScene(SceneIndex.LEVEL1);
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.LEVEL1));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.LEVEL1)));
         Engine.Frame();
         Assert.Null(Object.FindObjectOfType<DialogController>());
 

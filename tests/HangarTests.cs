@@ -36,7 +36,7 @@ public class HangarTests : WorldTest
         Assert.Equal(new[] { true, true, true, false, false }, new[] { panels[1].rocketIcon, panels[1].laserIcon, panels[1].bombIcon, panels[1].plasmaIcon, panels[1].radarIcon }.Select(i => i.activeSelf));
 
         scene.levelSelect.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_LEVEL_SELECT)));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_LEVEL_SELECT)));
         NoExceptions();
     }
 
@@ -59,7 +59,7 @@ public class HangarTests : WorldTest
         Assert.True(panel.selectedGraphicBad.activeSelf);
         scene.levelSelect.onClick.Invoke();
         Engine.RunUntil(() => false, 10);
-        Assert.True(ShipScreens.Active(SceneIndex.UI_HANGER));
+        Assert.True(Active(SceneIndex.UI_HANGER));
         Assert.True(scene.hangar.shipErrorPanel.activeSelf);
         Assert.Equal("No Design Selected", scene.hangar.errorNotice.text);
         NoExceptions();
@@ -96,7 +96,7 @@ public class HangarTests : WorldTest
         ShipScreens.HangarScene scene = Open();
 
         scene.hangar.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(screen)));
+        Assert.True(Engine.RunUntil(() => Active(screen)));
         Assert.Equal(screen == SceneIndex.UI_EDITOR ? 2 : 0, PlayerPrefs.GetInt("ShipSelected"));
     }
 }

@@ -16,7 +16,7 @@ public class LevelSelectTests : WorldTest
         foreach (int id in unlocked) SaveManager.PlayerController().UnlockLevel(levels.items[id]);
         hangar.hangar.panels[0].transform.Find("Select").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         hangar.levelSelect.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_LEVEL_SELECT)));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_LEVEL_SELECT)));
         Engine.Frame();
         return scene;
     }
@@ -46,7 +46,7 @@ public class LevelSelectTests : WorldTest
         Assert.Contains("BruceMission1", Dialogs());
 
         scene.takeOff.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.LEVEL1)));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.LEVEL1)));
         NoExceptions();
     }
 
@@ -59,7 +59,7 @@ public class LevelSelectTests : WorldTest
         Assert.Equal("", scene.controller.GetComponent<LevelInfo>().title.text);
         Assert.DoesNotContain("BruceMission2", Dialogs());
         scene.back.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_HANGER)));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER)));
     }
 
     // Picked on the map: a mission loads its LEVELn scene, the endless level (10) loads ENDLESS
@@ -76,7 +76,7 @@ public class LevelSelectTests : WorldTest
         Assert.Equal(briefing, Dialogs().Contains("BruceMission" + id));
         Assert.Same(Tile(scene, id), scene.controller.GetComponent<LevelGrid>().activeTile);
         scene.takeOff.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(level)));
+        Assert.True(Engine.RunUntil(() => Active(level)));
         NoExceptions();
     }
 

@@ -2,14 +2,13 @@
  * The objects a level scene holds, built as its scene file would hold them (scene files are not
  * written): the "level" object (sysControl, dropTable), the block library with its block prefabs,
  * the projectile and explosion pools, the HUD, the results panel, the pause menu, the camera, and
- * enemy ships. Also the way a player gets there: a save continued into the hangar, a ship selected.
+ * enemy ships. Also the way a player gets there: a ship selected.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -43,33 +42,6 @@ public abstract class PlayTest : WorldTest
     /// <summary>Equipment item ID → the projectile its weapon block fires (bombs: their kind), -1 for none.</summary>
     static readonly int[] Projectile = { 0, 1, 3, 2, 10, 11, 12, -1, 2, 0, 1, 3, -1, -1, -1, 4, 4, 14, 13 };
     static readonly int[] BombItems = { 8, 9, 10, 11, 16 };
-
-    /// <summary>A new game made at the title, then continued into the hangar after a restart.</summary>
-    protected static void NewGameInTheHangar()
-    {
-        Screens.Title(singleSave: true);
-        Screens.Scene(SceneIndex.UI_START_TUTORIAL);
-        StartGame();
-        TitleMenuController title = Object.FindObjectOfType<TitleMenuController>();
-        title.storyButton.onClick.Invoke();
-        title.NewGameButton.onClick.Invoke();
-        Object.FindObjectOfType<PromptPopup>().confirmButton.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_START_TUTORIAL)));
-        Restart();
-        Continue();
-    }
-
-    /// <summary>The title's Load: the latest save continued into the hangar.</summary>
-    protected static void Continue()
-    {
-        Screens.Title(singleSave: true);
-        Screens.Scene(SceneIndex.UI_HANGER, canvas => new GameObject("EventSystem").AddComponent<EventSystem>());
-        StartGame();
-        Object.FindObjectOfType<TitleMenuController>().LoadGameButton.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER)));
-    }
-
-    public static bool Active(SceneIndex index) { return SceneManager.GetActiveScene().buildIndex == (int)index; }
 
     /// <summary>Selects the player's blueprint n as the hangar's ship select does.</summary>
     protected static void SelectShip(int n)

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SaveTests : WorldTest
@@ -26,10 +25,8 @@ public class SaveTests : WorldTest
         PromptPopup prompt = Object.FindObjectOfType<PromptPopup>();
         prompt.input.text = name;
         prompt.confirmButton.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.UI_START_TUTORIAL));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_START_TUTORIAL)));
     }
-
-    static bool Active(SceneIndex index) { return SceneManager.GetActiveScene().buildIndex == (int)index; }
 
     [Fact]
     public void NewGameSavesTheNamedGameWithThreeDefaultShipsAndStartsTheTutorial()

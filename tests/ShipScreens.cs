@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -43,8 +42,6 @@ public static class ShipScreens
         return button;
     }
 
-    public static bool Active(SceneIndex index) { return SceneManager.GetActiveScene().buildIndex == (int)index; }
-
     /// <summary>
     /// A new game saved with the three default ships; the tutorial it starts is stopped as loading a
     /// save stops it (TitleMenuController), and the player goes to the hangar.
@@ -54,7 +51,7 @@ public static class ShipScreens
         SaveManager.SaveController().NewGame("Ace");
         TutorialController.StopState();
         MasterController.LoadSceneSingle(SceneIndex.UI_HANGER);
-        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER)), "hangar never loaded");
+        Assert.True(Engine.RunUntil(() => WorldTest.Active(SceneIndex.UI_HANGER)), "hangar never loaded");
         Engine.Frame();
     }
 

@@ -8,7 +8,6 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -26,7 +25,7 @@ public abstract class GameTest : WorldTest
     protected static void Load(SceneIndex index)
     {
         MasterController.LoadSceneSingle(index);
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)index && IsLoaded(index)));
+        Assert.True(Engine.RunUntil(() => Active(index) && IsLoaded(index)));
     }
 
     /// <summary>The player as the current save file on disk holds it.</summary>

@@ -132,7 +132,7 @@ public class TutorialTests : WorldTest
     static void TakeOff(SceneIndex level, Step game)
     {
         levelSelect.takeOff.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(level)));
+        Assert.True(Engine.RunUntil(() => Active(level)));
         Assert.Equal(game, TutorialController.GetCurrentStep());
         MasterController.LoadSceneSingle(SceneIndex.UI_HANGER);
     }
@@ -145,7 +145,7 @@ public class TutorialTests : WorldTest
     static void SecondStage()
     {
         Shows(Step.HULL_SELECT2, "Hull_Select2", "Highlight-Blocks");
-        Assert.True(ShipScreens.Active(SceneIndex.UI_EDITOR));
+        Assert.True(Active(SceneIndex.UI_EDITOR));
         Assert.Equal(new[] { 6, 0, 1, 1, 1, 2, 1, 1, 0 }, Parts());
         builderCanvas canvas = Object.FindObjectOfType<builderCanvas>();
         Assert.Equal(6, canvas.blockTotal);
@@ -230,7 +230,7 @@ public class TutorialTests : WorldTest
         Assert.Equal(Step.INIT, TutorialController.GetCurrentStep());
         Assert.Equal("BruceIntro_ex", Dialog().GetCurrentSequence().title);
         hangar.hangar.transform.Find("Back").GetComponent<Button>().onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.TITLE_SCREEN)));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.TITLE_SCREEN)));
         NoExceptions();
     }
 
@@ -245,11 +245,11 @@ public class TutorialTests : WorldTest
         FirstStage();
         levelSelect.back.onClick.Invoke();
         Engine.RunUntil(() => false, 5);
-        Assert.True(ShipScreens.Active(SceneIndex.UI_LEVEL_SELECT));
+        Assert.True(Active(SceneIndex.UI_LEVEL_SELECT));
         Assert.True(levelSelect.controller.quitTutorial.activeSelf);
 
         levelSelect.quitTutorial.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_HANGER) && Object.FindObjectOfType<HangerController>() != null));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER) && Object.FindObjectOfType<HangerController>() != null));
         Assert.False(TutorialController.IsTutorialActive());
         Assert.Equal(Step.INIT, TutorialController.GetCurrentStep());
         Assert.Equal(baseDefault, File.ReadAllText(ShipFile(0)));
@@ -261,7 +261,7 @@ public class TutorialTests : WorldTest
         NewGame();
         Shows(Step.INTRO, "Intro");
         skip.onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_HANGER) && Object.FindObjectOfType<HangerController>() != null));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER) && Object.FindObjectOfType<HangerController>() != null));
         Assert.False(TutorialController.IsTutorialActive());
         Assert.Equal(baseDefault, File.ReadAllText(ShipFile(0)));
         Assert.Equal(new[] { 8, 5, 1, 1, 1, 3, 2, 1, 1 }, Parts());
@@ -280,14 +280,14 @@ public class TutorialTests : WorldTest
         {
             hangar.hangar.transform.Find(button).GetComponent<Button>().onClick.Invoke();
             Engine.RunUntil(() => false, 5);
-            Assert.True(ShipScreens.Active(SceneIndex.UI_HANGER), button);
+            Assert.True(Active(SceneIndex.UI_HANGER), button);
         }
         Click(hangar.hangar.panels[1], "Edit");
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_EDITOR)));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_EDITOR)));
 
         TutorialController.StopState();
         MasterController.LoadSceneSingle(SceneIndex.UI_SHOP_MENU);
-        Assert.True(Engine.RunUntil(() => ShipScreens.Active(SceneIndex.UI_SHOP_MENU)));
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_SHOP_MENU)));
         NoExceptions();
     }
 }

@@ -1,13 +1,16 @@
 /*
  * Test helpers: each test starts from an empty world (as a fresh start of the program), with no
- * saves and no prefs, and can start the game through the host's MASTER builder.
+ * saves and no prefs, and can start the game through the host's MASTER builder, make a new game and
+ * continue it into the hangar.
  */
 using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [CollectionDefinition("world", DisableParallelization = true)]
 public class WorldCollection { }
@@ -40,6 +43,33 @@ public abstract class WorldTest : IDisposable
     }
 
     protected static bool IsLoaded(SceneIndex index) { return SceneManager.GetSceneByBuildIndex((int)index).isLoaded; }
+
+    /// <summary>A new game made at the title, then continued into the hangar after a restart.</summary>
+    protected static void NewGameInTheHangar()
+    {
+        Screens.Title(singleSave: true);
+        Screens.Scene(SceneIndex.UI_START_TUTORIAL);
+        StartGame();
+        TitleMenuController title = Object.FindObjectOfType<TitleMenuController>();
+        title.storyButton.onClick.Invoke();
+        title.NewGameButton.onClick.Invoke();
+        Object.FindObjectOfType<PromptPopup>().confirmButton.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_START_TUTORIAL)));
+        Restart();
+        Continue();
+    }
+
+    /// <summary>The title's Load: the latest save continued into the hangar.</summary>
+    protected static void Continue()
+    {
+        Screens.Title(singleSave: true);
+        Screens.Scene(SceneIndex.UI_HANGER, canvas => new GameObject("EventSystem").AddComponent<EventSystem>());
+        StartGame();
+        Object.FindObjectOfType<TitleMenuController>().LoadGameButton.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER)));
+    }
+
+    public static bool Active(SceneIndex index) { return SceneManager.GetActiveScene().buildIndex == (int)index; }
 
     protected static void NoExceptions() { Assert.Empty(Engine.Exceptions); }
 }
