@@ -626,6 +626,8 @@ public class builderCanvas : MonoBehaviour
 
     public void resizeCanvas()
     {
+        undoQueue = new Stack<editorAction>();
+        redoQueue = new Stack<editorAction>();
         for (int i = 0; i < hullButtonTrack.Length; i++)
         {
             hullButtonTrack[i] = 0;
@@ -1115,6 +1117,9 @@ public class builderCanvas : MonoBehaviour
 
         //create new canvas
         setCanvas(_gridSize);
+
+        undoQueue = new Stack<editorAction>();
+        redoQueue = new Stack<editorAction>();
     }
 
     public void clearCanvas()

@@ -10,7 +10,7 @@ public class ItemUnlockTest : MonoBehaviour
 		SystemDictionary dict = (SystemDictionary)ItemFactory.Instance.FindDictionary<SystemDictionary>();
 		button.onClick.AddListener(delegate
 		{
-			int rdn = UnityEngine.Random.Range(0, dict.items.Count-1);
+			int rdn = UnityEngine.Random.Range(0, dict.items.Count);
 			ItemDataInterface item = dict.items[rdn];
 			
 			ItemUnlockSubscription sub = new ItemUnlockSubscription(item);

@@ -67,7 +67,7 @@ public class SaveDebugger : MonoBehaviour
   // debug 
   public void AddRandomItem() {
 
-    int randomItemIndex = UnityEngine.Random.Range(0, dictionary.ItemCount() - 1);
+    int randomItemIndex = UnityEngine.Random.Range(0, dictionary.ItemCount());
     int random_count = UnityEngine.Random.Range(1, 20);
     ItemDataInterface item = dictionary.Find(randomItemIndex);
 

@@ -512,8 +512,9 @@ public class levelComplete : MonoBehaviour {
                 if (currentCaveCount + 1 >= 4) {
                     AchievementManager.BroadcastUnlock(AchievementIndex.NO_CAVE);
                 }
+            } else {
+                PlayerPrefs.SetInt("lootCaveCount", 0);
             }
-            PlayerPrefs.SetInt("lootCaveCount", 0);
 
             // Award for beating the game
             if (levelID == 11) {

@@ -8,8 +8,7 @@ public class newButton : MonoBehaviour {
     public builderCanvas canvasUI;
 
     public void pressed() {
-        canvasUI.clearCanvas();
-        canvasUI.setCanvas(gridSize);
+        canvasUI.newDesign(gridSize);
         transform.parent.gameObject.SetActive(false);
     }
 

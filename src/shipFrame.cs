@@ -668,6 +668,7 @@ public class shipFrame : MonoBehaviour {
 
 		//if no bombs are left don't go changing over stuff
 		if (rocketRealBombCount + lazerRealBombCount + orbRealBombCount + flakRealBombCount + plasmaRealBombCount <= 0) {
+			currentBomb = -1;
 			return;
 		}
 

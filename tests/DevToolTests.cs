@@ -125,6 +125,12 @@ public class DevToolTests : GameTest
         ItemStack stack = (ItemStack)Player.inventory.GetItemStacks().Single();
         Assert.InRange(stack.GetQuantity(), 1, 19);
         Assert.Contains(stack.GetItem().data, Enumerable.Range(0, debug.dictionary.ItemCount()).Select(debug.dictionary.Find));
+        ItemDataInterface last = debug.dictionary.Find(debug.dictionary.ItemCount() - 1);
+        Assert.True(Enumerable.Range(0, 200).Any(_ =>
+        {
+            debug.AddRandomItem();
+            return Player.inventory.GetItemStacks().Any(s => ((ItemStack)s).GetItem().data == last);
+        }), "the last item never came up");
         NoExceptions();
     }
 
@@ -194,7 +200,12 @@ public class DevToolTests : GameTest
         Engine.Build(() => button = new GameObject("UnlockTest", typeof(Button)).AddComponent<ItemUnlockTest>().GetComponent<Button>());
         Engine.Frame();
         button.onClick.Invoke();
-        Assert.Single(systems.items.Take(systems.items.Count - 1), i => Saved().itemStates.IsUnlock(i));
+        Assert.Single(systems.items, i => Saved().itemStates.IsUnlock(i));
+        Assert.True(Enumerable.Range(0, 200).Any(_ =>
+        {
+            button.onClick.Invoke();
+            return Player.itemStates.IsUnlock(systems.items.Last());
+        }), "the last system never came up");
         NoExceptions();
     }
 

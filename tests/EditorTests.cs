@@ -327,17 +327,22 @@ public class EditorTests : WorldTest
         Assert.Equal("Viper", ship["name"].Value);
         Assert.Equal(new[] { "0", "9", "10" }, new[] { "gridString", "systemString", "weaponString" }.Select(l => At(ship, l, 6, 5)));
         Assert.Equal(blocks, canvas.blockTotal);
+        Engine.Frame();
+        Click(Cell(8, 6), PointerEventData.InputButton.Right);  // a wing outside the smaller grid
         canvas.shipSize.value = 0;
         Engine.Frame();
+        canvas.undoAction();  // a resized or new canvas starts with no history
         Assert.Equal("10", Cell(4, 3).wState);
 
+        Click(Cell(4, 4), PointerEventData.InputButton.Right);
         canvas.toggleNew(true);
         Object.FindObjectOfType<newButton>().pressed();
+        canvas.undoAction();
         Assert.False(canvas.newWindow.activeSelf);
         Assert.Equal(0, canvas.blockTotal);
         Place(WING, 4, 3, 3);  // every wing owned is free again
         Engine.Frame();
-        Assert.Equal("4", Cell(3, 3).bState);
+        Assert.Equal(new[] { "4", "" }, new[] { Cell(3, 3).bState, Cell(4, 4).bState });
         Assert.Equal("3", Part(WING, 4).counter.text);
         NoExceptions();
     }

@@ -192,6 +192,8 @@ public class LevelTests : PlayTest
         Assert.NotEmpty(Object.FindObjectsOfType<plasmaBomb>());
         Collect(level, "Bomb");
         Assert.Equal((1, "1"), (level.Player.plasmaRealBombCount, level.bombPanels[0].counter.text));
+        Hold(KeyCode.LeftShift, 1);
+        Assert.Equal((0, "0"), (level.Player.plasmaRealBombCount, level.bombPanels[0].counter.text));
 
         shipFrame damaged = level.Player;
         Collect(level, "Repair");

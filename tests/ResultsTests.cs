@@ -11,7 +11,7 @@ public class ResultsTests : PlayTest
     static LevelData LevelItem(int id) { return ((LevelDictionary)ItemFactory.Instance.FindDictionary<LevelDictionary>()).items[id]; }
 
     /// <summary>Plays LEVEL1 with a boss and the given kill target, kills the boss and waits for the results.</summary>
-    static Level BeatTheBoss(int killTarget, out int items, bool extraLife = false)
+    static Level BeatTheBoss(int killTarget, out int items, bool extraLife = false, int levelID = 1)
     {
         shipFrame boss = null;
         int before = 0;
@@ -19,7 +19,9 @@ public class ResultsTests : PlayTest
         {
             before = Items();
             l.control.killTarget = killTarget;
+            l.results.levelID = levelID;
             (boss = Enemy("Boss", new Vector3(0, 5, 0), Drone, Hover)).bossFlag = true;
+            boss.GetComponent<drops>().rareDropRate = 0;  // a part dropped and picked up would add to the rewards
         });
         if (extraLife)
         {
@@ -89,6 +91,17 @@ public class ResultsTests : PlayTest
         Assert.Equal(bonus, Text(level.results.BonusArea));
         Assert.Equal(new Vector2(0, 4), level.control.blockTrack.Single());
         Assert.Equal(items + 1, Items());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AFourthWinOfLevelFourInARowUnlocksNoCaveAndKeepsCounting()
+    {
+        PlayerPrefs.SetInt("lootCaveCount", 3);
+        BeatTheBoss(killTarget: 1, out _, levelID: 4);
+
+        Assert.True(Engine.RunUntil(() => { SteamUserStats.GetAchievement("NO_CAVE", out bool s); return s; }));
+        Assert.Equal(4, PlayerPrefs.GetInt("lootCaveCount"));
         NoExceptions();
     }
 
