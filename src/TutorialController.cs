@@ -330,6 +330,10 @@ public class TutorialController : SingletonMonoBehavior<TutorialController>
                 hasGraphic = false;
                 hasInteraction = true;
                 interactionID = "TutorialPrompt";
+                hullItems = false;
+                systemItems = false;
+                weaponItems = false;
+                wingItems = false;
                 break;
             case TutorialStep.HANGAR:
                 globalTutorialState = true;
@@ -450,6 +454,7 @@ public class TutorialController : SingletonMonoBehavior<TutorialController>
 
                 controller = SaveManager.InventoryController();
                 controller.giftFile("/Tutorial2.json");
+                weaponItems = true;
                 break;
             case TutorialStep.HULL_SELECT2:
                 loadScene = SceneIndex.UI_EDITOR;
@@ -566,6 +571,7 @@ public class TutorialController : SingletonMonoBehavior<TutorialController>
 
                 controller = SaveManager.InventoryController();
                 controller.giftFile("/Tutorial3.json");
+                wingItems = true;
                 break;
             case TutorialStep.WNG_SELECT:
                 loadScene = SceneIndex.UI_EDITOR;

@@ -41,6 +41,11 @@ public class TutorialTests : WorldTest
         Screens.Scene(SceneIndex.TUTORIAL2);
         Screens.Scene(SceneIndex.TUTORIAL3);
         StartGame();
+        NewGameAtTheTitle();
+    }
+
+    static void NewGameAtTheTitle()
+    {
         TitleMenuController title = Object.FindObjectOfType<TitleMenuController>();
         title.storyButton.onClick.Invoke();
         title.NewGameButton.onClick.Invoke();
@@ -236,13 +241,16 @@ public class TutorialTests : WorldTest
 
     /// <summary>
     /// Quitting restores the first ship to the base default and loads the hangar, gifting the parts of
-    /// the stages not yet given: all three from the start prompt, the second and third from level select.
+    /// the stages not yet given: the third from level select after the second stage, all three from the
+    /// start prompt of a later new game.
     /// </summary>
     [Fact]
     public void QuittingRestoresTheDefaultShipGiftsTheStagesNotGivenAndLoadsTheHangar()
     {
         string baseDefault = string.Concat(File.ReadAllLines(Path.Combine(Application.dataPath, "Content/Ships/Player/BaseDefault.json")));
         FirstStage();
+        TakeOff(SceneIndex.TUTORIAL, Step.GAME);
+        SecondStage();
         levelSelect.back.onClick.Invoke();
         Engine.RunUntil(() => false, 5);
         Assert.True(Active(SceneIndex.UI_LEVEL_SELECT));
@@ -257,8 +265,10 @@ public class TutorialTests : WorldTest
         Assert.Equal(new[] { 8, 5, 1, 1, 1, 3, 2, 1, 1 }, Parts());
         NoExceptions();
 
-        Restart(wipe: true);
-        NewGame();
+        hangar.hangar.transform.Find("Back").GetComponent<Button>().onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.TITLE_SCREEN)));
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        NewGameAtTheTitle();
         Shows(Step.INTRO, "Intro");
         skip.onClick.Invoke();
         Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER) && Object.FindObjectOfType<HangerController>() != null));
