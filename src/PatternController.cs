@@ -83,6 +83,7 @@ public class PatternController : MonoBehaviour
             }
             else
             {
+                input.releaseFile();
                 Debug.LogWarning(file.Name + " - missing");
             }
         }

@@ -1,6 +1,9 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 public class EndlessTests : PlayTest
 {
@@ -26,9 +29,13 @@ public class EndlessTests : PlayTest
         return level;
     }
 
+    /// <summary>The wave type a ship's pattern belongs to: Endless_1 (boss), _2_1 (bank), _2_2 (double), _3_1 (fan), _3_2 (suicide).</summary>
+    static string WaveType(GameObject ship) { return Regex.Replace(ship.GetComponent<aiController>().filePath, @"_\d(_[ABC])?\.pattern$", ""); }
+
     [Fact]
     public void J14_WithNoServerTheFleetFileFillsTheWavesMoreComeOverTimeAndTheResultsShowTheSurvivalTime()
     {
+        Random.InitState(14);  // a fixed draw of waves, holding every type
         Level level = PlayEndless(out endlessController endless);
         string[] fleet = endless.designs.Select(d => d["gridString"].Value).ToArray();
         Assert.Equal(3, fleet.Length);
@@ -42,10 +49,19 @@ public class EndlessTests : PlayTest
 
         Assert.True(Engine.RunUntil(() => endless.shipCollection.Count > ships, 60 * 12));
         Assert.InRange(endless.endlessTimer, 10, 11);
+
+        // One ship of each wave type, alone and apart, flies its pattern once it arrives.
+        GameObject[] firsts = endless.shipCollection.Take(ships).GroupBy(WaveType).Select(w => w.First()).ToArray();
+        Assert.Equal(new[] { "Endless_1", "Endless_2_1", "Endless_2_2", "Endless_3_1", "Endless_3_2" }, firsts.Select(WaveType).OrderBy(t => t));
+        foreach (GameObject ship in endless.shipCollection.Except(firsts)) Object.Destroy(ship);
+        Vector3[] arrivals = firsts.Select((ship, i) => ship.transform.position = new Vector3(-90 + 45 * i, 30, 0)).ToArray();
+        Engine.RunUntil(() => false, 60 * 7);
+        Assert.All(firsts, ship => Assert.True(Vector3.Distance(ship.transform.position, arrivals[System.Array.IndexOf(firsts, ship)]) > 2, WaveType(ship)));
+
         level.pause.quitGame();
         Assert.True(Engine.RunUntil(() => level.results.gameObject.activeSelf));
         Engine.Frame();
-        Assert.Equal("00 : 00 : 12", level.results.RankArea.transform.GetChild(14).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("00 : 00 : 19", level.results.RankArea.transform.GetChild(14).GetComponent<UnityEngine.UI.Text>().text);
         NoExceptions();
     }
 }

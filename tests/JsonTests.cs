@@ -26,7 +26,7 @@ public class JsonTests
         JSONNode ship = JSON.Parse("{\"name\":\"a\",\"gridSize\":\"3\",}");
         Assert.Equal(3, ship["gridSize"].AsInt);
 
-        Assert.Throws<System.FormatException>(() => JSON.Parse("{\"a\": [1, 2}"));
+        Assert.Null(JSON.Parse("{\"a\": [1, 2}"));
         Assert.Null(JSON.Parse(""));
     }
 

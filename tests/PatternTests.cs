@@ -216,9 +216,13 @@ public class PatternTests : WorldTest
     [Fact]
     public void J20_ShipsArePreviewedWaypointsEditedAWaveFliesAndTheCopiedPatternDrivesAnEnemy()
     {
-        PatternController editor = Editor();
+        string wip = Path.Combine(Application.dataPath, "Content", "Ships", "Wip.ship");
+        File.WriteAllText(wip, "wip: new ship");  // not JSON: skipped, the others listed
+        PatternController editor;
+        try { editor = Editor(); }
+        finally { File.Delete(wip); }
         List<string> names = editor.shipList.options.Select(o => o.text).ToList();
-        Assert.Contains("Dart", names);
+        Assert.Equal(new[] { "Dart", "Hornet" }, names.OrderBy(n => n));
         editor.shipList.value = names.IndexOf("Hornet");
         Engine.Frame();
         Assert.Equal(11, Blocks(editor.shipPreview));

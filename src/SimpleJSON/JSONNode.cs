@@ -210,9 +210,22 @@ namespace SimpleJSON
         /// after its colon ("weight" : ,) is left out so it reads as missing, and an unquoted word
         /// is taken as a value (or key) up to the next space or punctuation. Broken structure, such
         /// as an unterminated string, a bracket that does not match or text after the root value,
-        /// throws a FormatException naming the character position.
+        /// gives null, so a caller can skip a file it cannot read.
         /// </summary>
         public static JSONNode Parse(string aJSON)
+        {
+            try
+            {
+                return ParseText(aJSON);
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>Parses as Parse does, but throws a FormatException naming the position of broken structure.</summary>
+        private static JSONNode ParseText(string aJSON)
         {
             if (aJSON == null)
                 return null;
