@@ -137,7 +137,7 @@ public static class MasterScene
             { KeyAction.Back, new[] { KeyCode.S, KeyCode.JoystickButton5 } },
             { KeyAction.Left, new[] { KeyCode.A, KeyCode.JoystickButton6 } },
             { KeyAction.Right, new[] { KeyCode.D, KeyCode.JoystickButton8 } },
-            { KeyAction.Fire, new[] { KeyCode.Space, KeyCode.JoystickButton0 } },
+            { KeyAction.Fire, new[] { KeyCode.RightControl, KeyCode.JoystickButton0 } },
             { KeyAction.Special, new[] { KeyCode.LeftShift, KeyCode.JoystickButton1 } },
             { KeyAction.Start, new[] { KeyCode.P, KeyCode.JoystickButton7 } },
             { KeyAction.Change, new[] { KeyCode.Tab, KeyCode.JoystickButton3 } },

@@ -40,10 +40,12 @@ public class HangerController : MonoBehaviour {
 
     public void LoadLevelSelect() {
         // A TutorialStep of 1 routes to the tutorial level select and any other value to the
-        // normal one. Both paths need ShipValid to be 1; otherwise the stored InvalidNotice text
-        // is shown in the error panel and no scene loads.
+        // normal one. Both paths need ShipValid to be 1 or the ALLOW_INVALID_SHIPS cheat enabled;
+        // otherwise the stored InvalidNotice text is shown in the error panel and no scene loads.
+        CheatController cheats = FindObjectOfType<CheatController>();
+        bool allowInvalid = cheats != null && cheats.IsCheatEnabled(CheatIndex.ALLOW_INVALID_SHIPS);
         if (PlayerPrefs.GetInt("TutorialStep") == 1) {
-            if (PlayerPrefs.GetInt("ShipValid") == 1) {
+            if (PlayerPrefs.GetInt("ShipValid") == 1 || allowInvalid) {
                 //Ship is valid
                 MasterController.LoadSceneSingle(SceneIndex.UI_LEVEL_SELECT_TUTORIAL);
             } else {
@@ -52,7 +54,7 @@ public class HangerController : MonoBehaviour {
                 shipErrorPanel.SetActive(true);
             }
         } else {
-            if (PlayerPrefs.GetInt("ShipValid") == 1) {
+            if (PlayerPrefs.GetInt("ShipValid") == 1 || allowInvalid) {
                 //Ship is valid
                 MasterController.LoadSceneSingle(SceneIndex.UI_LEVEL_SELECT);
             } else {

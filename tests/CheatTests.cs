@@ -1,20 +1,17 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class CheatTests : GameTest
 {
     /// <summary>A game in the hangar, whose canvas holds the cheat controller and its prompt prefab.</summary>
-    static void OpenHangar()
+    static ShipScreens.HangarScene OpenHangar()
     {
-        Screens.Scene(SceneIndex.UI_HANGER, canvas =>
-        {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            canvas.AddComponent<CheatController>().cheatPromptPrefab = Screens.Popup<PromptPopup>();
-        });
+        ShipScreens.HangarScene hangar = ShipScreens.Hangar();
         NewGame();
         Load(SceneIndex.UI_HANGER);
+        hangar.hangar.gameObject.AddComponent<CheatController>().cheatPromptPrefab = Screens.Popup<PromptPopup>();
+        return hangar;
     }
 
     /// <summary>Presses LeftCtrl+LeftAlt+S, types the code into the prompt and confirms it.</summary>
@@ -41,7 +38,7 @@ public class CheatTests : GameTest
     [Fact]
     public void EachCodeDoesItsWorkFlagsTheCheaterAndSaves()
     {
-        OpenHangar();
+        ShipScreens.HangarScene hangar = OpenHangar();
         int credits = Player.credits;
 
         Enter("Two zorkmids!");
@@ -62,6 +59,17 @@ public class CheatTests : GameTest
         ItemDataInterface[] sellable = Items(levels: false).Where(i => i.IsSellable()).ToArray();
         Assert.Equal(sellable.Length, Saved().inventory.GetItemStacks().Count);
         Assert.All(sellable, item => Assert.Equal(99, SaveManager.InventoryController().LocateStack(item).GetQuantity()));
+
+        shipSelect blank = hangar.hangar.panels[2];  // a blanked ship is invalid
+        blank.deleteButton();
+        hangar.confirmDelete.onClick.Invoke();
+        Engine.Frame();
+        blank.setSelected();
+        hangar.levelSelect.onClick.Invoke();
+        Assert.True(hangar.hangar.shipErrorPanel.activeSelf);
+        Enter("Robot roll call");
+        hangar.levelSelect.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_LEVEL_SELECT)));
         NoExceptions();
     }
 

@@ -83,7 +83,7 @@ public class KeyBindingTests : WorldTest
     {
         StartGame();
         InputUIController ui = Open(out Button save);
-        Assert.Equal("Space", Cell(ui, KeyAction.Fire, ControlType.Keyboard).GetComponentInChildren<Text>().text);
+        Assert.Equal("RightControl", Cell(ui, KeyAction.Fire, ControlType.Keyboard).GetComponentInChildren<Text>().text);
 
         Rebind(ui, KeyAction.Fire, KeyCode.F);
         Assert.Equal(KeyCode.F, Key(KeyAction.Fire));
@@ -110,7 +110,7 @@ public class KeyBindingTests : WorldTest
         Assert.Equal(KeyCode.None, Key(KeyAction.Forward));
         Assert.Equal(KeyCode.LeftShift, Key(KeyAction.Special));
         Assert.Equal(KeyCode.JoystickButton0, InputMap.GetKeyBinding(KeyAction.Fire).GetKeyCode(ControlType.Gamepad));
-        Input.SetKey(KeyCode.Space, true);
+        Input.SetKey(KeyCode.RightControl, true);
         Assert.False(InputMap.GetKeyBinding(KeyAction.Fire).GetKey());
         Input.SetKey(KeyCode.W, true);
         Assert.True(InputMap.GetKeyBinding(KeyAction.Fire).GetKey());
@@ -125,9 +125,9 @@ public class KeyBindingTests : WorldTest
         Rebind(ui, KeyAction.Fire, KeyCode.W);
         Click(GenericPopupController.Instance.confirm.cancelButton);
 
-        Assert.Equal(KeyCode.Space, Key(KeyAction.Fire));
+        Assert.Equal(KeyCode.RightControl, Key(KeyAction.Fire));
         Assert.Equal(KeyCode.W, Key(KeyAction.Forward));
-        Assert.Equal("Space", Cell(ui, KeyAction.Fire, ControlType.Keyboard).GetComponentInChildren<Text>().text);
+        Assert.Equal("RightControl", Cell(ui, KeyAction.Fire, ControlType.Keyboard).GetComponentInChildren<Text>().text);
         NoExceptions();
     }
 
@@ -137,7 +137,7 @@ public class KeyBindingTests : WorldTest
         Directory.CreateDirectory(Path.GetDirectoryName(BindingFile));
         File.WriteAllText(BindingFile, "<configuration type=\"audio\"><key-bindings /></configuration>");
         StartGame();
-        Assert.Equal(KeyCode.Space, Key(KeyAction.Fire));
+        Assert.Equal(KeyCode.RightControl, Key(KeyAction.Fire));
         Assert.Equal(KeyCode.W, Key(KeyAction.Forward));
         NoExceptions();
     }

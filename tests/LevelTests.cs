@@ -51,7 +51,7 @@ public class LevelTests : PlayTest
         Level level = Play(null);
         InputMap.SetBinding(KeyAction.Fire, ControlType.Keyboard, KeyCode.J);
 
-        Hold(KeyCode.Space, 60);
+        Hold(KeyCode.RightControl, 60);
         Assert.Empty(Object.FindObjectsOfType<beam0>());
         Hold(KeyCode.J, 60);
         Assert.NotEmpty(Object.FindObjectsOfType<beam0>());

@@ -350,9 +350,9 @@ public abstract class PlayTest : WorldTest
     /// <summary>Holds the fire key until the condition holds.</summary>
     protected static void FireUntil(Func<bool> condition)
     {
-        Input.SetKey(KeyCode.Space, true);
+        Input.SetKey(KeyCode.RightControl, true);
         Assert.True(Engine.RunUntil(condition));
-        Input.SetKey(KeyCode.Space, false);
+        Input.SetKey(KeyCode.RightControl, false);
     }
 
     /// <summary>How many items the player's inventory holds.</summary>

@@ -23,7 +23,14 @@ public class SaveTests : WorldTest
     {
         title.NewGameButton.onClick.Invoke();
         PromptPopup prompt = Object.FindObjectOfType<PromptPopup>();
-        prompt.input.text = name;
+        Engine.RunUntil(() => false, 90);
+        foreach (char c in name)  // typed a key at a time, as a player types
+        {
+            Input.SetKey((KeyCode)char.ToLower(c), true);
+            prompt.input.text += c;
+            Engine.Frame();
+            Input.SetKey((KeyCode)char.ToLower(c), false);
+        }
         prompt.confirmButton.onClick.Invoke();
         Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_START_TUTORIAL)));
     }
@@ -31,11 +38,11 @@ public class SaveTests : WorldTest
     [Fact]
     public void NewGameSavesTheNamedGameWithThreeDefaultShipsAndStartsTheTutorial()
     {
-        NewGame(OpenTitle(singleSave: true), "Ace");
+        NewGame(OpenTitle(singleSave: true), "Kestrel Wing");
 
         SaveLoadController save = SaveManager.SaveController();
         SaveFileMeta meta = save.GetAllMeta().Single();
-        Assert.Equal("Ace", meta.name);
+        Assert.Equal("Kestrel Wing", meta.name);
         Assert.True(meta.GetFileInfo().Exists);
         Player player = SaveManager.PlayerController().player;
         Assert.Same(save.current.player, player);
