@@ -56,7 +56,7 @@ public class EndlessTests : PlayTest
         foreach (GameObject ship in endless.shipCollection.Except(firsts)) Object.Destroy(ship);
         Vector3[] arrivals = firsts.Select((ship, i) => ship.transform.position = new Vector3(-90 + 45 * i, 30, 0)).ToArray();
         Engine.RunUntil(() => false, 60 * 7);
-        Assert.All(firsts, ship => Assert.True(Vector3.Distance(ship.transform.position, arrivals[System.Array.IndexOf(firsts, ship)]) > 2, WaveType(ship)));
+        Assert.All(firsts.Zip(arrivals), p => Assert.True(Vector3.Distance(p.First.transform.position, p.Second) > 2, WaveType(p.First)));
 
         level.pause.quitGame();
         Assert.True(Engine.RunUntil(() => level.results.gameObject.activeSelf));
