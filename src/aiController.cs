@@ -66,7 +66,7 @@ public class aiController : MonoBehaviour {
                 navSteps = new Vector3[(int)Mathf.Floor(meh.Length/2)];
                 for (int i = 0; i < meh.Length-1; i += 2)
                 {
-                    navSteps[(int)Mathf.Floor(i / 2)] = new Vector3(float.Parse(meh[i]), float.Parse(meh[i + 1]), 0.0f);
+                    navSteps[(int)Mathf.Floor(i / 2)] = new Vector3(float.Parse(meh[i], System.Globalization.CultureInfo.InvariantCulture), float.Parse(meh[i + 1], System.Globalization.CultureInfo.InvariantCulture), 0.0f);
                 }
 
                  meh = N["shootSteps"].Value.Split(',');
@@ -158,7 +158,6 @@ public class aiController : MonoBehaviour {
 
                 frame.wing(virtualInput.x);
                 frame.impulse( virtualInput.y);
-                behaviorAccum += Time.deltaTime;
 
                 if (behaviorAccum >= stepDuration)
                 {

@@ -59,7 +59,7 @@ public class dropTable : MonoBehaviour {
 		Vector2[] parsedString = new Vector2[stringArray.Length];
 		for (int i = 0; i < stringArray.Length; i++){
 			string[] stringArray2 = stringArray[i].Split(new char[]{Convert.ToChar(",")});
-			if ( (stringArray2[1] != null) && (stringArray2[1] != string.Empty) ){
+			if ( (stringArray2.Length > 1) && (stringArray2[1] != string.Empty) ){
 				parsedString[i] = new Vector2(int.Parse(stringArray2[0]),int.Parse(stringArray2[1]));
 			}
 		}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
 
@@ -17,11 +18,11 @@ public class endlessController : MonoBehaviour {
 	float lastYPlacement;
 
 	// Use this for initialization
-	void Start () {
+	IEnumerator Start () {
         WWWForm form = new WWWForm();
         form.AddField("type","endlessQueue");
         WWW ww = new WWW("https://studio.example/vulture/endpoint.php",form);
-        while (!ww.isDone){}
+        while (!ww.isDone){ yield return null; }
         
         JSONNode N;
         
@@ -55,6 +56,7 @@ public class endlessController : MonoBehaviour {
 	}
 
 	void Update () {
+		if (designs == null) return;
 		endlessTimer += Time.deltaTime;
 		if (endlessTimer >= nextSpawn) {
 			addwave ();
@@ -166,7 +168,8 @@ public class endlessController : MonoBehaviour {
 	public JSONNode pickShip(int minSize, int maxSize){
 		int ranSize = 0;
 		JSONNode design = null;
-		while (ranSize < minSize || ranSize > maxSize) {
+		bool fits = System.Array.Exists(designs, d => d["gridSize"].AsInt >= minSize && d["gridSize"].AsInt <= maxSize);
+		while (design == null || fits && (ranSize < minSize || ranSize > maxSize)) {
 			design = designs [Random.Range (0, designs.Length)];
 			ranSize = design ["gridSize"].AsInt;  
 		}

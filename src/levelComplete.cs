@@ -352,7 +352,7 @@ public class levelComplete : MonoBehaviour {
                         //Saves the result and credits and moves on to the next scene.
 
                         Time.timeScale = 1f;
-                        Time.fixedDeltaTime = 1f;
+                        Time.fixedDeltaTime = 0.02f;
                         if (!sceneChangeActive) {
                             sceneChangeActive = true;
                             // A finish without a game over when nextLevel is 10 goes to the

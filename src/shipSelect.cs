@@ -61,8 +61,8 @@ public class shipSelect : MonoBehaviour
         showStats();
     }
 
-    // Update is called once per frame
-    public void Update()
+    // LateUpdate is called once per frame, after the ship render has built its stats
+    public void LateUpdate()
     {
         if (selectedID == PlayerPrefs.GetInt("ShipSelected") && selectState == false)
         {

@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -63,5 +65,23 @@ public class EndlessTests : PlayTest
         Engine.Frame();
         Assert.Equal("00 : 00 : 19", level.results.RankArea.transform.GetChild(14).GetComponent<UnityEngine.UI.Text>().text);
         NoExceptions();
+    }
+
+    [Fact]
+    public void AFleetWithNoShipOfBossSizeStillFliesItsBossWaves()
+    {
+        string file = Path.Combine(Application.dataPath, "Content", "Ships", "manifest.fleet");
+        string shipped = File.ReadAllText(file);
+        JSONNode fleet = JSON.Parse(shipped);
+        fleet.Remove("2");  // the 28-block boss: two 8-block ships are left
+        File.WriteAllText(file, fleet.ToString());
+        try
+        {
+            PlayEndless(out endlessController endless);
+            Assert.InRange(endless.shipCollection.Count, 20, 60);
+            Assert.Contains(endless.shipCollection, s => WaveType(s) == "Endless_1");
+            NoExceptions();
+        }
+        finally { File.WriteAllText(file, shipped); }
     }
 }

@@ -79,6 +79,7 @@ public class HangarTests : WorldTest
         File.WriteAllText(ShipFile(0), ship.ToString());
         MasterController.LoadSceneSingle(SceneIndex.UI_HANGER);
         Engine.RunUntil(() => false, 5);
+        Assert.Equal(0, PlayerPrefs.GetInt("ShipValid"));  // the selected ship, as the hangar opens
 
         Click(scene.hangar.panels[0], "Select");
         Assert.Equal(0, PlayerPrefs.GetInt("ShipValid"));

@@ -93,6 +93,16 @@ public class LevelTests : PlayTest
     }
 
     [Fact]
+    public void AWaveShipSwingsToEitherSideOfWhereItStarted()
+    {
+        shipFrame enemy = null;
+        Play(l => (enemy = Enemy("Drone", new Vector3(0, 10, 0), Drone, Hover)).gameObject.AddComponent<waveAI>());
+        Assert.True(Engine.RunUntil(() => enemy.transform.position.x > 2, 60));
+        Assert.True(Engine.RunUntil(() => enemy.transform.position.x < -2, 60));
+        NoExceptions();
+    }
+
+    [Fact]
     public void EnemyFireDestroysThePlayerWhoRespawnsWhileLivesLastAndThenTheGameIsOver()
     {
         Level level = Play(l => Enemy("Scout", new Vector3(-1, 0, 0), Scout, Hover, new[] { 0, 1 }));
@@ -179,7 +189,7 @@ public class LevelTests : PlayTest
     [Fact]
     public void PickupsGiveCreditsALifeBackABombARepairedShipAndAPart()
     {
-        Level level = Play(null);
+        Level level = Play(l => l.drops.commonCSV = "0,0 0,1 ");  // a trailing space, as an Inspector field may hold
         Collect(level, "Credits");
         Assert.Equal(500, level.control.score);
         Collect(level, "Life");

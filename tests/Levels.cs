@@ -319,6 +319,7 @@ public abstract class PlayTest : WorldTest
         aiController ai = go.AddComponent<aiController>();
         ai.indicator = indicator;
         ai.moveActivationDistance = 40;
+        ai.stepDuration = 0.5f;
         ai.navSteps = pattern ?? new Vector3[0];
         ai.shootSteps = shootSteps ?? new int[0];
         go.AddComponent<drops>();

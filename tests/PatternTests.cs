@@ -6,6 +6,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using SimpleJSON;
@@ -262,7 +263,9 @@ public class PatternTests : WorldTest
         Assert.All(wave, s => Assert.Equal(Design("Dart.ship")["gridString"].Value, s.gridString));
         Assert.All(wave, s => Assert.Equal(new Vector3[] { Vector3.zero, new Vector3(1, 0, 0) }, s.GetComponent<aiController>().navSteps));
         Assert.False(wave[0].shooting);
+        float flown = Time.time;
         Assert.True(Engine.RunUntil(() => wave[0].shooting), "the wave never reached its shooting step");
+        Assert.True(Time.time - flown >= 0.5f, "the first step was cut short of its 0.5 s");
         Assert.True(Engine.RunUntil(() => !wave[0].shooting), "the pattern never looped back to its first step");
         Assert.All(wave, s => Assert.True(s.built && s.transform.position.x < startX[Array.IndexOf(wave, s)]));
 
@@ -278,6 +281,12 @@ public class PatternTests : WorldTest
             Assert.Equal(new object[] { true, 0, 0.5f, 200f, 3f, 5f }, new object[] { ai.loop, ai.loopOffset, ai.stepDuration, ai.moveActivationDistance, ai.weight, ai.thrust });
             Assert.StartsWith("Hornet_", ai.name);
         });
+
+        // A shipped pattern reads the same on a system whose decimal separator is a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.Equal(new[] { new Vector3(0, 0.75f, 0) }, Enemy(editor, "Dart.ship", "Endless_3_2_1.pattern").navSteps); }
+        finally { CultureInfo.CurrentCulture = culture; }
         NoExceptions();
     }
 

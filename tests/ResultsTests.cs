@@ -69,7 +69,7 @@ public class ResultsTests : PlayTest
         Press("S");
         Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_HANGER)));
         Assert.Equal(6100, SaveManager.PlayerController().player.credits);
-        Assert.Equal(1, Time.timeScale);
+        Assert.Equal((1f, 0.02f), (Time.timeScale, Time.fixedDeltaTime));  // the hangar's physics steps as the level's did
 
         Restart();
         Continue();
