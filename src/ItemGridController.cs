@@ -245,7 +245,7 @@ public class ItemGridController : MonoBehaviour
         for (int k = 0; k < itemPool.Count; k++)
         {
             GameObject go = itemPool[k];
-            if (!go.activeInHierarchy)
+            if (!go.activeSelf)
             {
                 go.transform.SetParent(layoutTransform);
                 go.SetActive(true);

@@ -38,6 +38,7 @@ public class ItemUIRenderer : RendererEventAbstract
 
     private GameObject itemDetail;
     private GameObject qtyPopup;
+    private GameObject header;
 
     private DialogController dialogController;
     private QuantityController qtyController;
@@ -230,11 +231,11 @@ public class ItemUIRenderer : RendererEventAbstract
         {
             return;
         }
-        if (null == headerPrefab)
+        if (null == headerPrefab || null != header)
         {
             return;
         }
-        GameObject gameObject = MonoBehaviour.Instantiate(headerPrefab, headerWrapper.transform, false);
+        GameObject gameObject = header = MonoBehaviour.Instantiate(headerPrefab, headerWrapper.transform, false);
         RectTransform rt = gameObject.GetComponent<RectTransform>();
         rt.anchorMin = new Vector2(0, 0);
         rt.anchorMax = new Vector2(1, 1);
@@ -294,7 +295,7 @@ public class ItemUIRenderer : RendererEventAbstract
             float headingHeight = rectHeading.rect.height;
             float headingWidth = rectHeading.rect.width;
 
-            Vector2 contentMax = rectContent.offsetMax;
+            Vector2 contentMax = tabPanelPrefab.transform.Find("TabContent").GetComponent<RectTransform>().offsetMax;
 
 
             int rows = totalItems / tabMaxCol;

@@ -267,7 +267,7 @@ public class builderCell : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 					}
 				}
 			}
-			if (bState == string.Empty || (!parentScript.blockData.SystemBlocks [int.Parse(toolVal)].isShield && parentScript.blockData.SystemBlocks [int.Parse(toolVal)].weight != 0)) {
+			if (bState == string.Empty || (parentScript.blockData.HullBlocks [int.Parse (bState)].isWing && !parentScript.blockData.SystemBlocks [int.Parse(toolVal)].isShield && parentScript.blockData.SystemBlocks [int.Parse(toolVal)].weight != 0)) {
 				parentScript.noHull.SetActive(true);
 			}
 			break;
@@ -346,7 +346,7 @@ public class builderCell : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 			float r = ((val >> 16) & 0xFF);
 			float g = ((val >> 8) & 0xFF);
 			float b = ((val) & 0xFF);
-			GetComponent<Image>().color =  new Color(r / 256, g / 256, b / 256);
+			BlockImg.color =  new Color(r / 256, g / 256, b / 256);
 
 			tallyHull (int.Parse (bState), true);
 			bState = string.Empty;

@@ -40,6 +40,7 @@ public class cameraEffects : MonoBehaviour {
 				{
 					ShakeDuration=0;
 					ShakeAccum=0;
+					ShakeForce=0;
 					Shake=false;
 					ShakeOffset = new Vector3 (0, 0, 0);
 					

@@ -92,6 +92,27 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void TwoKindsBoughtFromATabTheSellScreenKeepsHiddenEachShowThere()
+    {
+        ShopMenuController menu = OpenShopMenu(credits: 100000);
+        ItemUIRenderer shop = Screen<ShopController>();
+        Click(menu, "Buy");
+        shop.GetComponentsInChildren<TabHeadingHandler>()[4].button.onClick.Invoke();
+        foreach (string title in new[] { "Plasma Cannon", "Rocket Launcher" })
+        {
+            QuantityController quantity = ClickItem(shop, title);
+            Submit();
+            Assert.True(Engine.RunUntil(() => !quantity.gameObject.activeSelf));
+        }
+
+        Click(menu, "Sell");
+        ItemUIRenderer sell = Screen<SellController>();
+        sell.GetComponentsInChildren<TabHeadingHandler>()[4].button.onClick.Invoke();
+        Assert.Equal(new[] { "Plasma Cannon", "Rocket Launcher" }, sell.GetComponentsInChildren<ItemStubController>().Select(s => s.item.GetTitle()));
+        NoExceptions();
+    }
+
+    [Fact]
     public void WithTooFewCreditsThePurchaseIsRefusedAndInsufficientFundsShown()
     {
         ShopMenuController menu = OpenShopMenu(credits: 100);
