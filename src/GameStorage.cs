@@ -189,6 +189,7 @@ public class GameStorage
   private SaveFileAbstract DeserializeData(FileInfo fileInfo) {
     FileStream stream = fileInfo.Open(FileMode.Open);
     BinaryFormatter bf = new BinaryFormatter();
+    bf.Binder = new SaveFileBinder();
 
     SaveFileAbstract data = (SaveFileAbstract)bf.Deserialize(stream);
     stream.Close();
@@ -210,6 +211,7 @@ public class GameStorage
   private void LoadGameFiles() {
     FileInfo fileInfo = FileHelper.CreateHashFileInfoPersistent(key, "game-files", "gd");
     BinaryFormatter bf = new BinaryFormatter();
+    bf.Binder = new SaveFileBinder();
 
     FileStream fs;
 

@@ -31,6 +31,7 @@ public static class GameStorageOld
     FileInfo fileInfo = FileHelper.CreateHashFileInfoPersistent(key, "game-files", "gd");
 
     BinaryFormatter bf = new BinaryFormatter();
+    bf.Binder = new SaveFileBinder();
 
     Debug.Log("Loading game file meta information with key(" + key + ") " + fileInfo.FullName);
     Debug.Log(fileInfo.Name);
@@ -151,6 +152,7 @@ public static class GameStorageOld
     }
 
     BinaryFormatter bf = new BinaryFormatter();
+    bf.Binder = new SaveFileBinder();
     FileStream fs = File.Open(path, FileMode.Open);
 
     files = (List<SaveFileAbstract>)bf.Deserialize(fs);

@@ -1,8 +1,12 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class SaveTests : WorldTest
 {
@@ -141,5 +145,34 @@ public class SaveTests : WorldTest
         Assert.Equal(77, loaded.credits);
         Assert.Equal(blueprints, loaded.blueprints);
         Assert.Equal(2, loaded.inventory.GetItemStacks().Sum(s => s.GetQuantity()));
+    }
+
+    [Fact]
+    public void ASaveHoldingATypeThatIsNotTheGamesIsRefusedAtLoad()
+    {
+        NewGame(OpenTitle(singleSave: true), "Ace");
+        SaveFile save = SaveManager.SaveController().current;
+        SurrogateSelector selector = new SurrogateSelector();
+        selector.AddSurrogate(typeof(Inventory), new StreamingContext(StreamingContextStates.All), new InventoryWithNote());
+        using (FileStream stream = save.meta.GetFileInfo().Create())
+            new BinaryFormatter { SurrogateSelector = selector }.Serialize(stream, save);
+        Restart();
+
+        TitleMenuController title = OpenTitle(singleSave: true);
+        Assert.Throws<SerializationException>(() => title.LoadGameButton.onClick.Invoke());
+        Engine.RunUntil(() => false, 10);
+        Assert.False(IsLoaded(SceneIndex.UI_HANGER));
+    }
+
+    /// <summary>Writes an inventory as the game does, with a plain .NET object beside its slots.</summary>
+    class InventoryWithNote : ISerializationSurrogate
+    {
+        public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
+        {
+            ((Inventory)obj).GetObjectData(info, context);
+            info.AddValue("note", new Version(1, 0));
+        }
+
+        public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector) { return null; }
     }
 }
