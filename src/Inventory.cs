@@ -103,8 +103,7 @@ public class Inventory : ISerializable {
 	public ItemSlot AddMerge(ItemAbstract item, int q=1) {
 		ItemSlot slot = LocateSlot (item.GetData<ItemDataInterface> ());
 		if (slot == null) {
-			this.Add(item, q);
-			return null;
+			return this.Add(item, q);
 		}
 
 		slot.Merge (ItemSlot.Create (item, q));

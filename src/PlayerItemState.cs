@@ -28,6 +28,14 @@ public class PlayerItemState : ISerializable
 		string data = (string)info.GetValue("item_data", typeof(string));
 		ItemDataAbstract iData = ItemFactory.Instance.Deserialize(data, "|");
 		this.item = iData;
+		// saves made before the flag was written hold none: those items read as unlocked
+		foreach(SerializationEntry entry in info)
+		{
+			if(entry.Name == "isLock")
+			{
+				this.isLock = (bool)entry.Value;
+			}
+		}
 	}
 	
 	// Create a serializable string from the item data to store
@@ -41,6 +49,7 @@ public class PlayerItemState : ISerializable
 	{
 		string data = itemString;
 		info.AddValue("item_data", data, typeof(string));
+		info.AddValue("isLock", isLock);
 	}
 	#endregion
 }

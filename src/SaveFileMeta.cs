@@ -72,7 +72,7 @@ public class SaveFileMeta: IEquatable<SaveFileMeta>
 
     using(var md5 = MD5.Create()) {
       using(var stream = file.OpenRead()) {
-        return Encoding.Default.GetString(md5.ComputeHash(stream));
+        return BitConverter.ToString(md5.ComputeHash(stream));
       }
     }
   }
@@ -90,7 +90,7 @@ public class SaveFileMeta: IEquatable<SaveFileMeta>
   // IEquatable
   public override int GetHashCode()
   {
-    return checksum.GetHashCode() ^ file.GetHashCode() ^ name.GetHashCode();
+    return (checksum ?? string.Empty).GetHashCode() ^ file.GetHashCode() ^ name.GetHashCode();
   }
 
   public bool Equals(SaveFileMeta other)

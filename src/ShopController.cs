@@ -23,6 +23,9 @@ public class ShopController : ShopEventAbstract
 	private SaveLoadController saveLoadController;
 
 	private bool hasPopupEvents;
+	// Stays true unless a locked item is of type system, is equipment with an ID outside 17 to 18,
+	// or is a hull with an ID outside 148 to 168, under any of the tags FilterItems is given.
+	private bool allBlocks = true;
 	private bool isApplicationQuitting;
 
 	private void Awake() {
@@ -46,6 +49,10 @@ public class ShopController : ShopEventAbstract
 				continue;
 			} 
 			itemUIRenderer.AddTab (tag.NiceName (), FilterItems(items));
+		}
+		if (allBlocks) {
+			Debug.Log ("ALL_BLOCKS");
+			AchievementManager.BroadcastUnlock (AchievementIndex.ALL_BLOCKS);
 		}
 		itemUIRenderer.OnRenderComplete (OnGridRenderComplete);
 	}
@@ -97,10 +104,6 @@ public class ShopController : ShopEventAbstract
 	private List<ItemDataInterface> FilterItems(List<ItemDataInterface> items)
 	{
 		var filtered = new List<ItemDataInterface> (items.Count);
-		// Stays true unless a locked item is of type system, is equipment with an ID outside 17 to
-		// 18, or is a hull with an ID outside 148 to 168. Awake calls this once for each tag, so
-		// the unlock is checked against each tag's item list on its own.
-		bool allBlocks = true;
 
 		for (int i = 0; i < items.Count; ++i) {
 			var data = items [i];
@@ -122,11 +125,6 @@ public class ShopController : ShopEventAbstract
 				continue;
 			}
 			filtered.Add (items[i]);
-		}
-
-		if (allBlocks) {
-			Debug.Log ("ALL_BLOCKS");
-			AchievementManager.BroadcastUnlock (AchievementIndex.ALL_BLOCKS);
 		}
 
 		return filtered;

@@ -53,7 +53,15 @@ class Subscribers
 			}
 			else
 			{
-				subscriber.Notify(sender);
+				try
+				{
+					subscriber.Notify(sender);
+				}
+				catch
+				{
+					isInvoking = false;
+					throw;
+				}
 			}
 		}
 

@@ -39,6 +39,7 @@ public class CatalogueTests : GameTest
             ItemDataInterface item = dictionaries[i].Find(dictionaries[i].ItemCount() - 1);
             SaveManager.InventoryController().AddMerge(ItemFactory.Instance.Create(item), i + 1);
             SaveManager.PlayerController().UnlockItem(item);
+            SaveManager.PlayerController().LockItem(dictionaries[i].Find(0));
         }
         SaveManager.SaveController().Save();
         string[] stacks = Stacks(SaveManager.InventoryController().GetItemStacks());

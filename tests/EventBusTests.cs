@@ -45,4 +45,18 @@ public class EventBusTests : WorldTest
         Assert.Equal(0, goneCount);
         Assert.Equal(0, hiddenCount);
     }
+
+    [Fact]
+    public void ASubscriberThatThrowsLeavesTheChannelHeardByLaterBroadcasts()
+    {
+        Engine.Build(() => new GameObject("EventManager").AddComponent<EventManager>());
+        GameObject listener = new GameObject("Listener");
+        int heard = 0;
+        EventManager.Subscribe("tick", listener.transform, s => { if (++heard == 1) throw new System.InvalidOperationException("first tick"); });
+
+        Assert.Throws<System.InvalidOperationException>(() => EventManager.Broadcast("tick"));
+        EventManager.Broadcast("tick");
+
+        Assert.Equal(2, heard);
+    }
 }

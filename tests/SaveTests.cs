@@ -126,6 +126,21 @@ public class SaveTests : WorldTest
     }
 
     [Fact]
+    public void ASaveWhoseFileIsGoneIsDeletedFromTheList()
+    {
+        NewGame(OpenTitle(singleSave: false), "Lost");
+        SaveManager.SaveController().current.meta.GetFileInfo().Delete();
+        Restart();
+        TitleMenuController title = OpenTitle(singleSave: false);
+
+        title.LoadGameButton.onClick.Invoke();
+        Engine.Frame();
+        Object.FindObjectOfType<LoadGameStub>().OnDeleteClick();
+        Object.FindObjectsOfType<GenericConfirmPopup>().Single(p => !(p is PromptPopup)).confirmButton.onClick.Invoke();
+        Assert.Empty(SaveManager.SaveController().GetAllMeta());
+    }
+
+    [Fact]
     public void ASaveSurvivesARestart()
     {
         NewGame(OpenTitle(singleSave: true), "Ace");

@@ -11,15 +11,15 @@ public class ShopTests : GameTest
     static ItemDataAbstract Hull(int id) { return (ItemDataAbstract)ItemFactory.Instance.FindDictionary<HullDictionary>().Find(id); }
 
     /// <summary>
-    /// A game past the tutorial with every item unlocked, the credits and items given, in the shop
+    /// A game past the tutorial with every item unlocked (but the one locked), the credits and items given, in the shop
     /// menu once both screens have rendered and hooked their quantity popups.
     /// </summary>
-    static ShopMenuController OpenShopMenu(int credits, int armoredBlocks = 0)
+    static ShopMenuController OpenShopMenu(int credits, int armoredBlocks = 0, ItemDataInterface locked = null)
     {
         ShopScreens.Register();
         NewGame();
         foreach (ItemDictionaryAbstract d in ItemFactory.Instance.dictionaries)
-            for (int i = 0; i < d.ItemCount(); i++) SaveManager.PlayerController().UnlockItem(d.Find(i));
+            for (int i = 0; i < d.ItemCount(); i++) if (d.Find(i) != locked) SaveManager.PlayerController().UnlockItem(d.Find(i));
         if (armoredBlocks > 0) SaveManager.InventoryController().AddMerge(ItemFactory.Instance.Create(Hull(3)), armoredBlocks);
         Player.credits = credits;
         Load(SceneIndex.UI_SHOP_MENU);
@@ -184,6 +184,20 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { false, false, false, false, true }, tabs.Select(t => t.IsActive()));
         Assert.Equal(19, shop.GetComponentsInChildren<ItemStubController>().Length);
         Assert.True(Screen<SellController>().GetComponentsInChildren<TabHeadingHandler>()[0].IsActive());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AllBlocksWaitsForTheLastLockedBlockUnderAnyTag()
+    {
+        ItemDataInterface system = ItemFactory.Instance.FindDictionary<SystemDictionary>().Find(0);
+        OpenShopMenu(credits: 0, locked: system);
+        Engine.RunUntil(() => false, 10);
+        Assert.False(AchievementManager.instance.GetAchievement(AchievementIndex.ALL_BLOCKS).unlock);
+
+        SaveManager.PlayerController().UnlockItem(system);
+        Load(SceneIndex.UI_SHOP_MENU);
+        Assert.True(Engine.RunUntil(() => AchievementManager.instance.GetAchievement(AchievementIndex.ALL_BLOCKS).unlock));
         NoExceptions();
     }
 }
