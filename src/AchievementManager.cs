@@ -82,10 +82,12 @@ public class AchievementManager : SingletonMonoBehavior<AchievementManager> {
   }
 
   public static AchievementStat GetStat (AchievementStatIndex index) {
+    if (Tracker() == null) {return null;}
     return Tracker().GetStat(index);
   }
 
   public static void SetStat<T>(AchievementStatIndex index, T val, bool save=false) {
+    if (Tracker() == null) {return;}
     Tracker().SetStat<T>(index, val);
     if (save) {
       instance.StoreStats();

@@ -51,7 +51,7 @@ public class AchievementTracker {
     if (valType == typeof(int)) {
       this.SetStatInt(name, Convert.ToInt32(val));
     } else {
-      this.SetStatFloat(name, (float)(object) val);
+      this.SetStatFloat(name, Convert.ToSingle(val));
     }
   }
 

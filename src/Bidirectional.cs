@@ -25,6 +25,9 @@ public class Bidirectional<TLeft, TRight> : IBidirectional<TLeft, TRight>
 	public void Add (TLeft key, TRight value) {
         // Dictionary.Add throws ArgumentException on a duplicate key, so each left key and each
         // right value can belong to only one pair.
+        if (rightLeft.ContainsKey(value)) {
+            throw new System.ArgumentException("Right value already paired");
+        }
         leftRight.Add(key, value);
         rightLeft.Add(value, key);
     }
@@ -47,10 +50,9 @@ public class Bidirectional<TLeft, TRight> : IBidirectional<TLeft, TRight>
         
         // Resolve the left key to the right key
         TRight r;
-        // For a missing key TryGetValue leaves r at default(TRight), so the null check below
-        // rejects it only when TRight can hold null.
-        leftRight.TryGetValue(k, out r);
-        if (r == null) {
+        // A missing key is rejected by TryGetValue itself: r is then default(TRight), which for a
+        // value type could name another pair's right value.
+        if (!leftRight.TryGetValue(k, out r) || r == null) {
             throw new System.ArgumentNullException("Right key is null");
         }
         
@@ -69,8 +71,7 @@ public class Bidirectional<TLeft, TRight> : IBidirectional<TLeft, TRight>
         }
 
         TLeft l;
-        rightLeft.TryGetValue(k, out l);
-        if (l == null) {
+        if (!rightLeft.TryGetValue(k, out l) || l == null) {
             throw new System.ArgumentNullException("Cannot locate left key");
         }
 

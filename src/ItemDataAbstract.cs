@@ -172,7 +172,7 @@ public abstract class ItemDataAbstract : ScriptableObject, ItemDataInterface, IE
 
     public override bool Equals (object obj)
     {
-        if (obj == null) {
+        if (!(obj is ItemDataInterface)) {
             return false;
         }
 

@@ -95,7 +95,7 @@ public sealed class ItemFactory
                 switch (item.data.GetItemType())
                 {
                     case "hull":
-                        if (blocklib.HullBlocks[item.GetID()] != null)
+                        if (item.GetID() < blocklib.HullBlocks.Length && blocklib.HullBlocks[item.GetID()] != null)
                             sprite = blocklib.HullBlocks[item.GetID()].GetComponent<SpriteRenderer>().sprite;
                         break;
                     case "system":

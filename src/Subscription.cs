@@ -16,6 +16,6 @@ public class Subscription<DataType> : SubscriptionAbstract where DataType : clas
 
 	public override void SetData<T> (T data)
 	{
-		this.data = (DataType)Convert.ChangeType (data, typeof(T));
+		this.data = (DataType)Convert.ChangeType (data, typeof(DataType));
 	}
 }

@@ -98,6 +98,6 @@ public class Tag : IEquatable<Tag>
 
     public override int GetHashCode()
     {
-        return this._name_ori.GetHashCode();
+        return this._name.GetHashCode();
     }
 }

@@ -107,6 +107,10 @@ public class TagItemMap
     public void Add(string tagName, ItemDataInterface item)
     {
         Tag tag = this.tags.Find(tagName);
+        if (null == tag)
+        {
+            return;
+        }
         this.Add(tag, item);
     }
 

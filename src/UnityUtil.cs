@@ -52,10 +52,10 @@ public static class UnityUtil {
 	 * Hashes a string, by default uses SHA256.
 	 */
 	public static string Hash (string str, string hash_algo = "SHA256") {
-		// Same as FileHelper.HashFileName without a key; an unknown algorithm name makes Create
-		// return null.
+		// Like FileHelper.HashFileName without a key, but hashing UTF-8 bytes (the same as ASCII for
+		// ASCII text); an unknown algorithm name makes Create return null.
 		HashAlgorithm algo = HashAlgorithm.Create(hash_algo);
-		ASCIIEncoding encoding = new ASCIIEncoding();
+		UTF8Encoding encoding = new UTF8Encoding();
 		byte[] byteArray = encoding.GetBytes(str);
 		byte[] hashed = algo.ComputeHash(byteArray);
 		string hex_based_hash = string.Empty;

@@ -26,6 +26,8 @@ namespace TALLEDEX.Pool
 		if (is_intialized) {
 			clear();
 		}
+		this.size = size;
+		_pool = new GameObject[size];
 		for (int i = 0; i < size; i++) {
 			GameObject new_obj = (prefab) ? Instantiate(prefab) as GameObject : new GameObject();
 			new_obj.SetActive(false);
