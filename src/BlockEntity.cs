@@ -35,20 +35,22 @@ public class BlockEntity : GameEntity
 	public void OnTriggerEnter2D (Collider2D col)
 	{
 		Debug.Log ("trigger");
-		this.blueprint.physics.AddForce (col.gameObject.GetComponent<GameEntity> ().getForce ());
+		Rigidbody2D body = this.blueprint != null ? this.blueprint.physics : this.physics;
+		body.AddForce (col.gameObject.GetComponent<GameEntity> ().getForce ());
 		col.gameObject.GetComponent<GameEntity> ().physics.AddForce (col.gameObject.GetComponent<GameEntity> ().getForce () * -1.0f);
 
 		col.gameObject.GetComponent<GameEntity> ().physics.AddForce (this.getForce ());
-		this.blueprint.physics.AddForce (this.getForce () * -1.0f);
+		body.AddForce (this.getForce () * -1.0f);
 		this.isHit = true;
 	}
 
 	public void OnTriggerStay2D(Collider2D col) {
 		if (isHit) {
-			this.blueprint.physics.AddForce (col.gameObject.GetComponent<GameEntity> ().getForce ());
+			Rigidbody2D body = this.blueprint != null ? this.blueprint.physics : this.physics;
+			body.AddForce (col.gameObject.GetComponent<GameEntity> ().getForce ());
 			col.gameObject.GetComponent<GameEntity> ().physics.AddForce (col.gameObject.GetComponent<GameEntity> ().getForce () * -1.0f);
 			col.gameObject.GetComponent<GameEntity> ().physics.AddForce (this.getForce ());
-			this.blueprint.physics.AddForce (this.getForce () * -1.0f);
+			body.AddForce (this.getForce () * -1.0f);
 		}
 	}
 

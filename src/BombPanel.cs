@@ -62,10 +62,10 @@ public class BombPanel : MonoBehaviour {
             image.SetActive(true);
             counter.gameObject.SetActive(true);
             Static_Block currentWeapon = weaponList.Peek();
-            // The Unity null check on gameObject catches destroyed weapons as well as inactive
-            // ones. Only the front is checked, so a dead weapon further back stays counted until
-            // it reaches the front.
-            if (!currentWeapon.gameObject || !currentWeapon.gameObject.activeInHierarchy) {
+            // The Unity null check on the weapon catches destroyed weapons, activeInHierarchy
+            // inactive ones. Only the front is checked, so a dead weapon further back stays
+            // counted until it reaches the front.
+            if (!currentWeapon || !currentWeapon.gameObject.activeInHierarchy) {
                 weaponList.Dequeue(); //Keep stuff on track...
             }
         }

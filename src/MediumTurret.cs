@@ -71,7 +71,7 @@ public class mediumTurret : largeTurret
             }
         }
 
-        if (hp < 0.0f && !dead)
+        if (hp <= 0.0f && !dead)
         {
             anim.SetBool("dead", true);
 

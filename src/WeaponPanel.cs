@@ -48,7 +48,7 @@ public class WeaponPanel : MonoBehaviour {
 	
 
 
-		if (curr.gameObject && curr.gameObject.activeInHierarchy) {
+		if (curr && curr.gameObject.activeInHierarchy) {
 
 
 

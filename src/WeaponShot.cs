@@ -269,7 +269,7 @@ public abstract class WeaponShot : MonoBehaviour
             else
             {
                 simpleBuilding sb = h1.collider.gameObject.GetComponent<simpleBuilding>();
-                if (sb != null)
+                if (sb != null && hitCount < hitlimit)
                 {
                     hitCount++;
                     if (sb.ishit(gameObject, 1f)){
@@ -320,8 +320,8 @@ public abstract class WeaponShot : MonoBehaviour
         if (weaponHit)
         {
             WeaponShot ws = weaponHit.collider.gameObject.GetComponent<WeaponShot>();
-            if (destroyOnWeaponImpact && ws.team != this.team) { OnSDestroy(); }
-            if (ws.destroyOnWeaponImpact && ws.team != this.team) { ws.OnSDestroy(); }
+            if (ws != null && destroyOnWeaponImpact && ws.team != this.team) { OnSDestroy(); }
+            if (ws != null && ws.destroyOnWeaponImpact && ws.team != this.team) { ws.OnSDestroy(); }
         }
 
         if (h)

@@ -64,7 +64,7 @@ public class largeTurret : simpleBuilding {
 			}
 		} 
 
-		if (hp < 0 && !dead) {
+		if (hp <= 0 && !dead) {
 			anim.SetBool("dead",true);
 			system.score += pointValue;
 			StartCoroutine (exploding ());

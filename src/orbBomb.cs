@@ -96,6 +96,7 @@ public class orbBomb : WeaponShot {
 						shotScript.OnSDestroy();
 					}
 					if(destroyOnWeaponImpact){
+						OnSDestroy();
 					}
 				}
 				else{

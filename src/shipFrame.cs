@@ -334,20 +334,20 @@ public class shipFrame : MonoBehaviour {
 				if (!xInputActive&&xMomentum != 0) {
 					float ax = xMomentum*((xMomentum/xMomentum*(float)maneuvering)/(float)weight)/2;
 					if(xMomentum>0){
-						xMomentum = Mathf.Min(xMomentum-ax*Time.deltaTime*30,0);
+						xMomentum = Mathf.Max(xMomentum-ax*Time.deltaTime*30,0);
 					}
 					else{
-						xMomentum = Mathf.Max(xMomentum-ax*Time.deltaTime*30,0);
+						xMomentum = Mathf.Min(xMomentum-ax*Time.deltaTime*30,0);
 					}
 				}
 
 				if (!yInputActive&&yMomentum != 0) {
 					float ay = yMomentum*((yMomentum/yMomentum*(float)maneuvering)/(float)weight)/2;
 					if(yMomentum>0){
-						yMomentum = Mathf.Min(yMomentum-ay*Time.deltaTime*30,0);
+						yMomentum = Mathf.Max(yMomentum-ay*Time.deltaTime*30,0);
 					}
 					else{
-						yMomentum = Mathf.Max(yMomentum-ay*Time.deltaTime*30,0);
+						yMomentum = Mathf.Min(yMomentum-ay*Time.deltaTime*30,0);
 					}
 				}
 				xInputActive = false;
@@ -527,6 +527,20 @@ public class shipFrame : MonoBehaviour {
 		GameObject tempBlock;
 		Static_Block[] tempList = new Static_Block[gridSize*gridSize];
 
+		if (!userShip) {
+			aiController iControl = gameObject.GetComponent<aiController>();
+			if(iControl.energyRecharge!=0)
+				capacitor+=iControl.energyRecharge;
+			if(iControl.thrust!=0)
+				thrust+=iControl.thrust;
+			if(iControl.manouvering!=0)
+				maneuvering+=iControl.manouvering;
+			if(iControl.weight!=0)
+				weight+=iControl.weight;
+			if(iControl.shieldHP!=0)
+				bonusHP = iControl.shieldHP;
+		}
+
 		for (int i = 0; i < gridSize; i++) {
 			blocks[i] = new GameObject[gridSize];
 			for (int j = 0; j < gridSize; j++) {
@@ -572,20 +586,6 @@ public class shipFrame : MonoBehaviour {
 			}
 		}
 
-
-		if (!userShip) {
-			aiController iControl = gameObject.GetComponent<aiController>();
-			if(iControl.energyRecharge!=0)
-				capacitor+=iControl.energyRecharge;
-			if(iControl.thrust!=0)
-				thrust+=iControl.thrust;
-			if(iControl.manouvering!=0)
-				maneuvering+=iControl.manouvering;
-			if(iControl.weight!=0)
-				weight+=iControl.weight;
-			if(iControl.shieldHP!=0)
-				bonusHP = iControl.shieldHP;
-		}
 
 		components = new Static_Block[counter+1];
 		System.Array.Copy (tempList, components, counter);
@@ -1281,10 +1281,10 @@ public class shipFrame : MonoBehaviour {
 			if (-Mathf.Sign (value) != Mathf.Sign (yMomentum)&& yMomentum !=0) {
 				float ay = yMomentum*((yMomentum/yMomentum*(float)maneuvering)/(float)weight)/2;
 				if(yMomentum>0){
-					yMomentum = Mathf.Min(yMomentum-ay*Time.deltaTime*30,0);
+					yMomentum = Mathf.Max(yMomentum-ay*Time.deltaTime*30,0);
 				}
 				else{
-					yMomentum = Mathf.Max(yMomentum-ay*Time.deltaTime*30,0);
+					yMomentum = Mathf.Min(yMomentum-ay*Time.deltaTime*30,0);
 				}
 			}
 			value = value*(float)(thrust / (weight/2));
@@ -1299,10 +1299,10 @@ public class shipFrame : MonoBehaviour {
 			if (-Mathf.Sign (value) != Mathf.Sign (xMomentum)&& xMomentum !=0) {
 				float ax = xMomentum*((xMomentum/xMomentum*(float)maneuvering)/(float)weight)/2;
 				if(xMomentum>0){
-					xMomentum = Mathf.Min(xMomentum-ax*Time.deltaTime*30,0);
+					xMomentum = Mathf.Max(xMomentum-ax*Time.deltaTime*30,0);
 				}
 				else{
-					xMomentum = Mathf.Max(xMomentum-ax*Time.deltaTime*30,0);
+					xMomentum = Mathf.Min(xMomentum-ax*Time.deltaTime*30,0);
 				}
 			}
 			value = value*(float)(thrust / (weight/2));

@@ -76,7 +76,7 @@ public class smallTurret : simpleBuilding
             }
         }
 
-        if (hp < 0.0f && !dead)
+        if (hp <= 0.0f && !dead)
         {
             anim.SetBool("dead", true);
 
@@ -105,6 +105,7 @@ public class smallTurret : simpleBuilding
 
     protected void shooting()
     {
+        anim.SetBool("firing", true);
         currentShot = shotType.fetch(false);
         currentShot.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         currentShot.transform.rotation = gameObject.transform.rotation;

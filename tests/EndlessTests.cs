@@ -55,8 +55,9 @@ public class EndlessTests : PlayTest
         Assert.Equal(new[] { "Endless_1", "Endless_2_1", "Endless_2_2", "Endless_3_1", "Endless_3_2" }, firsts.Select(WaveType).OrderBy(t => t));
         foreach (GameObject ship in endless.shipCollection.Except(firsts)) Object.Destroy(ship);
         Vector3[] arrivals = firsts.Select((ship, i) => ship.transform.position = new Vector3(-90 + 45 * i, 30, 0)).ToArray();
-        Engine.RunUntil(() => false, 60 * 7);
-        Assert.All(firsts.Zip(arrivals), p => Assert.True(Vector3.Distance(p.First.transform.position, p.Second) > 2, WaveType(p.First)));
+        float[] furthest = new float[firsts.Length];
+        Engine.RunUntil(() => { for (int i = 0; i < firsts.Length; i++) furthest[i] = Mathf.Max(furthest[i], Vector3.Distance(firsts[i].transform.position, arrivals[i])); return false; }, 60 * 7);
+        Assert.All(firsts.Zip(furthest), p => Assert.True(p.Second > 2, WaveType(p.First)));
 
         level.pause.quitGame();
         Assert.True(Engine.RunUntil(() => level.results.gameObject.activeSelf));

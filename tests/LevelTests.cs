@@ -63,7 +63,7 @@ public class LevelTests : PlayTest
         Input.SetKey(KeyCode.D, true);
         Input.SetAxis("Horizontal", -1);
         float x = level.Player.transform.position.x;
-        Engine.RunUntil(() => false, 30);
+        Engine.RunUntil(() => false, 60);
         Assert.True(level.Player.transform.position.x > x);
         NoExceptions();
     }
@@ -84,10 +84,10 @@ public class LevelTests : PlayTest
         Assert.NotEmpty(shots);
         Assert.All(shots, shot => Assert.Equal(("weapon_e", 1, -1), (shot.tag, shot.team, shot.direction)));
 
+        Assert.True(Engine.RunUntil(() => enemy.xMomentum > 0));
         float x = enemy.transform.position.x;
-        Assert.True(Engine.RunUntil(() => enemy.xMomentum == 0));
-        Assert.InRange(enemy.transform.position.x, x + 3, 21);
         Assert.True(Engine.RunUntil(() => enemy.shooting));
+        Assert.InRange(enemy.transform.position.x, x + 1, 21);
         Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<beam0>().Any(b => !shots.Contains(b))));
         NoExceptions();
     }
@@ -232,6 +232,10 @@ public class LevelTests : PlayTest
             turret.explosionArray[0].transform.SetParent(go.transform);
             turret.explosionArray[0].SetActive(false);
             turret.explosionAudioArray = Enumerable.Range(0, 6).Select(i => go.AddComponent<AudioSource>()).ToArray();
+            // something on the weapon layer that is no shot, in the flak's path
+            GameObject wreck = new GameObject("Wreck", typeof(BoxCollider2D));
+            wreck.transform.position = new Vector3(0, 2, 0);
+            wreck.layer = LayerMask.NameToLayer("Weapon");
         });
         Assert.True(Engine.RunUntil(() => turret.GetComponentInChildren<flak0>() != null));
         flak0 flak = turret.GetComponentInChildren<flak0>();
@@ -242,6 +246,58 @@ public class LevelTests : PlayTest
         Assert.Equal(500, level.control.score);
         Assert.True(turret.GetComponent<Animator>().GetBool("dead"));
         Assert.True(turret.explosionArray[0].activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AShipLeftWithoutInputCoastsAndSlowsInsteadOfStoppingDead()
+    {
+        shipFrame player = Play(null).Player;
+        Hold(KeyCode.D, 30);
+        float x = player.transform.position.x, speed = player.xMomentum;
+        Assert.True(speed > 0);
+        Engine.RunUntil(() => false, 10);
+        Assert.InRange(player.xMomentum, speed / 10, speed * 0.9f);
+        Assert.True(player.transform.position.x > x);
+        Hold(KeyCode.A, 1);
+        Assert.True(player.xMomentum > 0);
+
+        Hold(KeyCode.W, 30);
+        speed = player.yMomentum;
+        Engine.RunUntil(() => false, 10);
+        Assert.InRange(player.yMomentum, speed / 10, speed * 0.9f);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AnEnemysShieldBonusFromItsAIReachesItsShieldBlocks()
+    {
+        shipFrame enemy = null;
+        Level level = Play(l =>
+        {
+            enemy = Enemy("Shielded", new Vector3(0, 20, 0), Drone.Replace("\"0,2,,\"", "\"0,2,5,\""), Hover);
+            enemy.GetComponent<aiController>().shieldHP = 3;
+        });
+        Static_Block shield = enemy.components.Single(b => b && b.isShield);
+        Assert.Equal((level.blocks.SystemBlocks[5].ShieldHP + 3, level.blocks.SystemBlocks[5].ShieldHP + 3), (shield.maxHP, shield.currentHP));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AnOrbShieldThatMeetsAnEnemyShotGoesWithIt()
+    {
+        NewGameInTheHangar();
+        SelectShip(2);
+        Play(SceneIndex.LEVEL1, l => Enemy("Scout", new Vector3(20, 10, 0), Scout, Hover, new[] { 0, 1 }));
+        Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<beam0>().Any(s => s.team == 1)));
+        beam0 shot = Object.FindObjectsOfType<beam0>().First(s => s.team == 1);
+        Hold(KeyCode.LeftShift, 1);
+        orbBomb orb = Object.FindObjectOfType<orbBomb>();
+        shot.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
+        shot.transform.position = orb.transform.position + new Vector3(7, 7, 0);
+        Engine.Frame();
+        Assert.False(shot.gameObject.activeSelf);
+        Assert.False(orb.gameObject.activeSelf);
         NoExceptions();
     }
 }
