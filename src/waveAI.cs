@@ -35,7 +35,7 @@ public class waveAI : MonoBehaviour {
             if (lrToggle)
             {
                 leftRight += 1;
-                if (transform.position.x <= -2 + startposX)
+                if (transform.position.x <= 2 + startposX)
                 {
                     lrToggle = false;
                 }
@@ -43,7 +43,7 @@ public class waveAI : MonoBehaviour {
             else
             {
                 leftRight -= 1;
-                if (transform.position.x >= 2 + startposX)
+                if (transform.position.x >= -2 + startposX)
                 {
                     lrToggle = true;
                 }

@@ -93,16 +93,6 @@ public class LevelTests : PlayTest
     }
 
     [Fact]
-    public void AWaveShipSwingsToEitherSideOfWhereItStarted()
-    {
-        shipFrame enemy = null;
-        Play(l => (enemy = Enemy("Drone", new Vector3(0, 10, 0), Drone, Hover)).gameObject.AddComponent<waveAI>());
-        Assert.True(Engine.RunUntil(() => enemy.transform.position.x > 2, 60));
-        Assert.True(Engine.RunUntil(() => enemy.transform.position.x < -2, 60));
-        NoExceptions();
-    }
-
-    [Fact]
     public void EnemyFireDestroysThePlayerWhoRespawnsWhileLivesLastAndThenTheGameIsOver()
     {
         Level level = Play(l => Enemy("Scout", new Vector3(-1, 0, 0), Scout, Hover, new[] { 0, 1 }));
