@@ -235,7 +235,7 @@ public class builderCanvas : MonoBehaviour
             {
                 DialogManager.OpenDialog("BrianNewPart");
             }
-            else if (hullLevels.unlock && DialogManager.IsDialogComplete("ShipSize"))
+            else if (hullLevels.unlock && !DialogManager.IsDialogComplete("ShipSize"))
             {
                 DialogManager.OpenDialog("ShipSize");
             }
@@ -243,7 +243,7 @@ public class builderCanvas : MonoBehaviour
             {
                 DialogManager.OpenDialog("Shields");
             }
-            else if (showRadarText && DialogManager.IsDialogComplete("Radar"))
+            else if (showRadarText && !DialogManager.IsDialogComplete("Radar"))
             {
                 DialogManager.OpenDialog("Radar");
             }
@@ -912,7 +912,7 @@ public class builderCanvas : MonoBehaviour
 
         output += "\t\"Version\":\"1.0\",\n";
 
-        output += "\t\"name\":\"" + shipName + "\",\n";
+        output += "\t\"name\":\"" + SimpleJSON.JSONNode.Escape(shipName) + "\",\n";
 
         output += "\t\"gridSize\":\"" + gridSize + "\",\n";
 

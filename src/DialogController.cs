@@ -162,7 +162,7 @@ public class DialogController : MonoBehaviour {
 
 		if( nextBtn.gameObject.activeInHierarchy ) {
 			EventSystem.current.SetSelectedGameObject( nextBtn.gameObject );
-		} else if( closeBtn.gameObject.activeInHierarchy ) {
+		} else if( closeBtn != null && closeBtn.gameObject.activeInHierarchy ) {
 			EventSystem.current.SetSelectedGameObject( closeBtn.gameObject );
 		} else if( confirmBtn.gameObject.activeInHierarchy ){
 			EventSystem.current.SetSelectedGameObject( confirmBtn.gameObject );
@@ -212,7 +212,9 @@ public class DialogController : MonoBehaviour {
 
 	public void EnableAutomatic(float interval) {
 		automaticInterval = interval;
-		overlay.SetActive(false);
+		if (overlay != null) {
+			overlay.SetActive(false);
+		}
 
 		nextBtn.gameObject.SetActive(false);
 		confirmBtn.gameObject.SetActive(false);
@@ -224,7 +226,9 @@ public class DialogController : MonoBehaviour {
 
 	public void DiableAutomatic() {
 		GetComponent<RectTransform>().position = new Vector3(transform.parent.GetComponent<RectTransform>().rect.width / 2, transform.parent.GetComponent<RectTransform>().rect.height / 2, 0); 
-		overlay.SetActive(true);
+		if (overlay != null) {
+			overlay.SetActive(true);
+		}
 		automatic = false;
 
 	}

@@ -49,6 +49,7 @@ public class DialogManager : SingletonMonoBehavior<DialogManager> {
             string key = string.IsNullOrEmpty(list.index) ? list.runnerPrefab.name : list.index;
             if (dialogIndex.ContainsKey(key)) {
                 Debug.LogError("[DIALOG MANAGER] Key index conflict " + key, gameObject);
+                continue;
             }
             dialogIndex.Add(key, list);
         }

@@ -21,6 +21,7 @@ public class DialogStateHandler {
 	                       Dictionary<DialogStateTransition, DialogSequence> map) {
 		this.currentDialogSequence = start;
 		this.transitionMap = map;
+		this.startingSequence = start;
 	}
 
 	public void Restart() {

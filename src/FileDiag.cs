@@ -31,7 +31,7 @@ public class FileDiag : MonoBehaviour {
 	public void refresh() {
 		fileCtrl = new DirectoryInfo (Application.dataPath + "/Resources/" + basePath + currentPath);
 		Debug.Log ("opening: " + Application.dataPath + "/Resources/" + basePath + currentPath);
-		folderContents = fileCtrl.GetFiles ("*.ship");
+		folderContents = fileCtrl.GetFiles (fileExt);
 		int 
 			index = 0;
 		fileNames = new string[folderContents.Length];

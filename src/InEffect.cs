@@ -84,7 +84,12 @@ public class InEffect : PanelEffect {
 				rect.localPosition = StartPosition;
 				rect.localScale = StartScale;
 				rect.rotation = Quaternion.Euler(StartRotation);
-				image.color = StartColor;
+				if(image != null) {
+					image.color = StartColor;
+				}
+				if(text != null) {
+					text.color = StartColor;
+				}
 				this.gameObject.SetActive(false);
 			}
 		}

@@ -55,7 +55,7 @@ public class InputBindingReader {
 
 				if (state == ParseState.COMPLETE) {
 					UnityEngine.Debug.Log ("[INPUT READER] READ COMPLETE");
-					return null;
+					return parsedBinding;
 				}
 
 				System.Action<XmlReader> parseFn;
@@ -71,8 +71,13 @@ public class InputBindingReader {
 	}
 
 	private void CheckAndMove (XmlReader reader, string tag, ParseState state) {
-		if (reader.Name != "key-bindings") {
+		if (!reader.IsStartElement ()) {
+			return;
+		}
+
+		if (reader.Name != tag) {
 			stateStack.Push (ParseState.ERROR);
+			return;
 		}
 
 		stateStack.Push (state);

@@ -17,7 +17,7 @@ public class InputIncrementer : MonoBehaviour {
 
         starting_value = val;
         int max_val = (int) System.Math.Ceiling( System.Math.Pow(10, (double)input.characterLimit)) - 1;
-        if (max > max_val) max = max_val;
+        if (input.characterLimit > 0 && max > max_val) max = max_val;
     }
 
     void Start () {

@@ -57,6 +57,10 @@ public class LevelIndicatorMap : MonoBehaviour {
     TrimIndicators();
   }
   private void ResetIndicators() {
+    for (int i = 0; i < indicators.Count; i ++) {
+      Destroy(indicators[i]);
+    }
+    indicators.Clear();
     indicators.Capacity = 20;
     for (int i = 0; i < indicators.Capacity; i ++) {
       indicators.Add(null);

@@ -52,7 +52,7 @@ public class LoadGameList : MonoBehaviour
   }
 
   public void Update() {
-    if(Input.GetButton("Cancel")) {
+    if(Input.GetButton("Cancel") && !modal) {
       this.gameObject.SetActive(false);
       EventSystem.current.SetSelectedGameObject(EventSystem.current.firstSelectedGameObject);
     }

@@ -63,7 +63,12 @@ public class OutEffect : MonoBehaviour {
 		rect.localPosition = StartPosition;
 		rect.localScale = StartScale;
 		rect.rotation = Quaternion.Euler(StartRotation);
-		image.color = StartColor;
+		if(image != null) {
+			image.color = StartColor;
+		}
+		if(text != null) {
+			text.color = StartColor;
+		}
 	}
 	
 	public IEnumerator run() {

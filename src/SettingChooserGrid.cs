@@ -56,6 +56,11 @@ public class SettingChooserGrid: MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        isRendering = false;
+    }
+
     private void Start()
     {
         if (options.Count > 0)
@@ -78,6 +83,7 @@ public class SettingChooserGrid: MonoBehaviour
     public void ClearOptions()
     {
         options.Clear();
+        index = 0;
     }
 
     public BaseOption Val()
@@ -144,7 +150,7 @@ public class SettingChooserGrid: MonoBehaviour
 
     public void SetCurrent(GameObject optionGO)
     {
-        BaseOption opt = optionGO.GetComponent<BaseOption>();
+        SettingOption opt = optionGO.GetComponent<SettingOption>();
         if (null == opt)
         {
             return;
@@ -164,8 +170,8 @@ public class SettingChooserGrid: MonoBehaviour
     {
         int to = children.FindIndex(
            (GameObject go) => {
-               BaseOption opt = go.GetComponent<BaseOption>();
-               return opt == option;
+               SettingOption opt = go.GetComponent<SettingOption>();
+               return opt.data == option;
            }
         );
         if (-1 == to)

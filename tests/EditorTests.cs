@@ -325,6 +325,8 @@ public class EditorTests : WorldTest
         JSONNode ship = Saved(canvas);
         Assert.Equal(12, ship["gridSize"].AsInt);
         Assert.Equal("Viper", ship["name"].Value);
+        canvas.shipInfo.shipName.text = "\"Red\" \\ 2";
+        Assert.Equal("\"Red\" \\ 2", Saved(canvas)["name"].Value);
         Assert.Equal(new[] { "0", "9", "10" }, new[] { "gridString", "systemString", "weaponString" }.Select(l => At(ship, l, 6, 5)));
         Assert.Equal(blocks, canvas.blockTotal);
         Engine.Frame();
@@ -344,6 +346,26 @@ public class EditorTests : WorldTest
         Engine.Frame();
         Assert.Equal(new[] { "4", "" }, new[] { Cell(3, 3).bState, Cell(4, 4).bState });
         Assert.Equal("3", Part(WING, 4).counter.text);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheShipSizeDialogShowsOnceBiggerHullsAreUnlocked()
+    {
+        LevelData destroyer = Resources.Load<LevelDictionary>("ItemDictionary/Leveldictionary").items[2];
+        Open(player =>
+        {
+            player.GetProgressionByLevel(destroyer).unlock = true;
+            player.dialogProgression.Add(new DialogProgression("dialog.complete", ProgressState.COMPLETE, "BrianIntro"));
+        });
+        DialogController panel = Object.FindObjectOfType<DialogController>();
+        Assert.Equal("ShipSize", panel?.GetCurrentSequence().title);
+        for (int i = 0; i < 5 && panel.gameObject.activeSelf; i++)
+            (panel.confirmBtn.gameObject.activeSelf ? panel.confirmBtn : panel.nextBtn).onClick.Invoke();
+        Assert.True(DialogManager.IsDialogComplete("ShipSize"));
+
+        Reopen();
+        Assert.Null(Object.FindObjectOfType<DialogController>()?.GetCurrentSequence().title);
         NoExceptions();
     }
 

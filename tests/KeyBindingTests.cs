@@ -115,6 +115,12 @@ public class KeyBindingTests : WorldTest
         Input.SetKey(KeyCode.W, true);
         Assert.True(InputMap.GetKeyBinding(KeyAction.Fire).GetKey());
         NoExceptions();
+
+        System.Xml.Linq.XDocument.Load(BindingFile).Save(BindingFile);  // the same file indented
+        Restart();
+        StartGame();
+        Assert.Equal(KeyCode.W, Key(KeyAction.Fire));
+        Assert.Equal(KeyCode.None, Key(KeyAction.Forward));
     }
 
     [Fact]
