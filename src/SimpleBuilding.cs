@@ -30,7 +30,7 @@ public class simpleBuilding : MonoBehaviour
 
     void Update()
     {
-        if (hp < 0.0f && !dead)
+        if (hp <= 0.0f && !dead)
         {
             if (lootCave == true)
             {
