@@ -281,6 +281,7 @@ public class ItemUIRenderer : RendererEventAbstract
         }
 
         float padding = 0.1f;
+        Vector2 contentMax = tabPanelPrefab.transform.Find("TabContent").GetComponent<RectTransform>().offsetMax;
         for (int k = 0; k < totalItems; k++)
         {
             GameObject tabPanel = tabPanels[k];
@@ -295,7 +296,6 @@ public class ItemUIRenderer : RendererEventAbstract
             float headingHeight = rectHeading.rect.height;
             float headingWidth = rectHeading.rect.width;
 
-            Vector2 contentMax = tabPanelPrefab.transform.Find("TabContent").GetComponent<RectTransform>().offsetMax;
 
 
             int rows = totalItems / tabMaxCol;
