@@ -5,7 +5,7 @@ using Xunit;
 public class AchievementTests : WorldTest
 {
     [Fact]
-    public void J17_UnlocksAndStatsGoThroughSteamAfterTheStoredOnesAreRead()
+    public void UnlocksAndStatsGoThroughSteamAfterTheStoredOnesAreRead()
     {
         SteamUserStats.SetAchievement("LEVEL6");
         SteamUserStats.SetStat("TEST_STAT", 7);
@@ -26,7 +26,7 @@ public class AchievementTests : WorldTest
     }
 
     [Fact]
-    public void J17_WithoutSteamBroadcastUnlockDoesNothing()
+    public void WithoutSteamBroadcastUnlockDoesNothing()
     {
         Engine.Build(() => new GameObject("EventManager").AddComponent<EventManager>());
 

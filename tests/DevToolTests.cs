@@ -1,5 +1,5 @@
 /*
- * J21 Developer and kiosk tools: each tool built on the objects its scene holds (a developer's copy of
+ * Developer and kiosk tools: each tool built on the objects its scene holds (a developer's copy of
  * MASTER, a screen's canvas, the editor's file window, the kiosk's scenes) and run on its own input.
  */
 using System;

@@ -17,7 +17,7 @@ public class DialogTests : WorldTest
     }
 
     [Fact]
-    public void J15_TheDialogTypesItsLinesAndConfirmMarksItCompleteInTheSave()
+    public void TheDialogTypesItsLinesAndConfirmMarksItCompleteInTheSave()
     {
         NewGameInTheHangar();
 

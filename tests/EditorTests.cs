@@ -1,5 +1,5 @@
 /*
- * J8 Ship editor: the UI_EDITOR scene built as its Inspector holds it (MainCanvas with its cell
+ * Ship editor: the UI_EDITOR scene built as its Inspector holds it (MainCanvas with its cell
  * prefab, BlockLib with the block prefabs, the five palettes, stats, notices, colour picker and
  * presets, its EventSystem and the tutorial's highlights), opened on the design the hangar
  * selected and driven by the player's clicks.

@@ -35,7 +35,7 @@ public class EndlessTests : PlayTest
     static string WaveType(GameObject ship) { return Regex.Replace(ship.GetComponent<aiController>().filePath, @"_\d(_[ABC])?\.pattern$", ""); }
 
     [Fact]
-    public void J14_WithNoServerTheFleetFileFillsTheWavesMoreComeOverTimeAndTheResultsShowTheSurvivalTime()
+    public void WithNoServerTheFleetFileFillsTheWavesMoreComeOverTimeAndTheResultsShowTheSurvivalTime()
     {
         Random.InitState(14);  // a fixed draw of waves, holding every type
         Level level = PlayEndless(out endlessController endless);

@@ -8,7 +8,7 @@ public class LevelTests : PlayTest
     static bool Broken(shipFrame ship) { return ship.components.Any(b => b && !b.gameObject.activeSelf); }
 
     [Fact]
-    public void J12_TheSelectedShipFiresByItsKeyBreaksAnEnemyThatDiesAndDropsAndItFliesByItsKeys()
+    public void TheSelectedShipFiresByItsKeyBreaksAnEnemyThatDiesAndDropsAndItFliesByItsKeys()
     {
         shipFrame enemy = null;
         Level level = Play(l =>

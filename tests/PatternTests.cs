@@ -1,5 +1,5 @@
 /*
- * J20 Pattern editor: its scene as the Inspector holds it — a level in pattern-editor mode (sysControl
+ * Pattern editor: its scene as the Inspector holds it — a level in pattern-editor mode (sysControl
  * with its HUD, the weapon and explosion pools, the block library and the player's ship) under the
  * editor's canvas (ship list and preview, waypoint rows, wave size and pattern fields) — driven by the
  * designer's clicks; then an enemy whose aiController reads the copied pattern from Content/Patterns.
@@ -215,7 +215,7 @@ public class PatternTests : WorldTest
     }
 
     [Fact]
-    public void J20_ShipsArePreviewedWaypointsEditedAWaveFliesAndTheCopiedPatternDrivesAnEnemy()
+    public void ShipsArePreviewedWaypointsEditedAWaveFliesAndTheCopiedPatternDrivesAnEnemy()
     {
         string wip = Path.Combine(Application.dataPath, "Content", "Ships", "Wip.ship");
         File.WriteAllText(wip, "wip: new ship");  // not JSON: skipped, the others listed

@@ -44,7 +44,7 @@ public class ResultsTests : PlayTest
     }
 
     [Fact]
-    public void J13_EveryKillWithNoLifeLostRanksSGivesTheRewardsUnlocksTheNextLevelAndContinueBanksTheTotal()
+    public void EveryKillWithNoLifeLostRanksSGivesTheRewardsUnlocksTheNextLevelAndContinueBanksTheTotal()
     {
         Level level = BeatTheBoss(killTarget: 1, out int items);
         levelComplete results = level.results;

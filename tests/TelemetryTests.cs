@@ -14,7 +14,7 @@ public class TelemetryTests : PlayTest
     }
 
     [Fact]
-    public void J18_TheLevelPostsItsScreenshotATestersReportAndTheSharedBlueprintToItsUrl()
+    public void TheLevelPostsItsScreenshotATestersReportAndTheSharedBlueprintToItsUrl()
     {
         Telemetry.Clear();
         Level level = Play(l =>

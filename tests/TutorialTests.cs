@@ -1,5 +1,5 @@
 /*
- * J16 Tutorial: a new game through the title starts TutorialController at INTRO; each step waits
+ * Tutorial: a new game through the title starts TutorialController at INTRO; each step waits
  * for its scene, opens its dialog, shows its highlight (a child of "/Canvas" named by graphicID)
  * and waits for the player's action on the object named by interactionID. The start scene holds
  * the "TutorialPrompt" (start / skip through TutorialSequencer); the tutorial's three levels need
@@ -221,7 +221,7 @@ public class TutorialTests : WorldTest
     }
 
     [Fact]
-    public void J16_ANewGamePlaysTheTutorialThroughItsThreeEditorStagesAndTrainingLevels()
+    public void ANewGamePlaysTheTutorialThroughItsThreeEditorStagesAndTrainingLevels()
     {
         FirstStage();
         TakeOff(SceneIndex.TUTORIAL, Step.GAME);
