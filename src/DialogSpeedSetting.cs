@@ -39,13 +39,13 @@ public class DialogSpeedSetting : OptionComponentAbstract {
 
 	public int GetClosestIndex (float speed) {
 		int index = -1;
-		float minDist = Mathf.Abs(settings[0].speed);
+		float closestSpeed = Mathf.Abs(settings[0].speed);
 		for (int i = 0; i < settings.Count; i++) {
-			float dist = settings[i].speed;
-			if (Mathf.Abs(speed - dist) < Mathf.Abs(speed - minDist) )
+			float optionSpeed = settings[i].speed;
+			if (Mathf.Abs(speed - optionSpeed) < Mathf.Abs(speed - closestSpeed) )
 			{
 				index = i;
-				minDist = dist;
+				closestSpeed = optionSpeed;
 			}
 		}
 

@@ -37,7 +37,7 @@ public class FileDiag : MonoBehaviour {
 		fileNames = new string[folderContents.Length];
 		fileContents = new string[folderContents.Length];
 		buttons = new FileButton[folderContents.Length];
-		GameObject prefab;
+		GameObject buttonObject;
 		FileInput tInput = new FileInput();
 		foreach (FileInfo file in folderContents) {
 			tInput.getFile(file.FullName);
@@ -46,9 +46,9 @@ public class FileDiag : MonoBehaviour {
 			fileContents[index] = tInput.FileContents;
 			Debug.Log(fileNames[index]);
 
-			prefab = (GameObject)Instantiate (buttonPrefab);
-			prefab.GetComponent<RectTransform> ().SetParent (contentArea.GetComponent<RectTransform>(), false);
-			buttons[index] = prefab.GetComponent<FileButton> ();
+			buttonObject = (GameObject)Instantiate (buttonPrefab);
+			buttonObject.GetComponent<RectTransform> ().SetParent (contentArea.GetComponent<RectTransform>(), false);
+			buttons[index] = buttonObject.GetComponent<FileButton> ();
 			buttons[index].labelContent = fileNames[index];
 			buttons[index].index = index;
 			buttons[index].parentScript = this;

@@ -86,13 +86,13 @@ public class HangerController : MonoBehaviour {
      * Delete the specified ship.
      */
     public void deleteShip() {
-        FileInput deleteShip = new FileInput();
+        FileInput blankShip = new FileInput();
         FileInput ship = new FileInput();
         // Blanks the selected ship by copying the contents of Blank.json over the blueprint file
         // at index ShipSelected. It then resets that panel's render so the slot matches the
         // emptied file.
-        deleteShip.getFile(OSController.DefaultShipsPath() + "/Blank.json");
-        string emptyContents = deleteShip.FileContents;
+        blankShip.getFile(OSController.DefaultShipsPath() + "/Blank.json");
+        string emptyContents = blankShip.FileContents;
         PlayerController playercontrol = SaveManager.PlayerController();
         ship.getFile(OSController.ShipSavePath() + playercontrol.player.blueprints[PlayerPrefs.GetInt("ShipSelected")]);
         ship.writeFile(emptyContents);

@@ -98,9 +98,9 @@ public class ItemSlot  {
 
     }
 
-    public static ItemStack Copy(StackableItemInterface solt) {
+    public static ItemStack Copy(StackableItemInterface stack) {
         
-        return ItemSlot.Create(solt.GetItem(), solt.GetQuantity());
+        return ItemSlot.Create(stack.GetItem(), stack.GetQuantity());
 
     }
 }

@@ -103,9 +103,9 @@ public class ItemUIRenderer : RendererEventAbstract
     }
     public GameObject FindItemGrid(string k)
     {
-        GameObject gameObject;
-        itemGridReference.TryGetValue(k, out gameObject);
-        return gameObject;
+        GameObject grid;
+        itemGridReference.TryGetValue(k, out grid);
+        return grid;
     }
     public ItemGridController FindItemGridController(string k)
     {
@@ -235,8 +235,8 @@ public class ItemUIRenderer : RendererEventAbstract
         {
             return;
         }
-        GameObject gameObject = header = MonoBehaviour.Instantiate(headerPrefab, headerWrapper.transform, false);
-        RectTransform rt = gameObject.GetComponent<RectTransform>();
+        header = MonoBehaviour.Instantiate(headerPrefab, headerWrapper.transform, false);
+        RectTransform rt = header.GetComponent<RectTransform>();
         rt.anchorMin = new Vector2(0, 0);
         rt.anchorMax = new Vector2(1, 1);
         rt.offsetMin = new Vector2(0, 0);
@@ -332,26 +332,26 @@ public class ItemUIRenderer : RendererEventAbstract
 
     private GameObject CreateTabPanel()
     {
-        GameObject gameObject = MonoBehaviour.Instantiate(tabPanelPrefab, tabWrapper.transform, false);
+        GameObject panel = MonoBehaviour.Instantiate(tabPanelPrefab, tabWrapper.transform, false);
 
-        RectTransform rt = gameObject.GetComponent<RectTransform>();
+        RectTransform rt = panel.GetComponent<RectTransform>();
         rt.anchoredPosition = tabWrapper.GetComponent<RectTransform>().anchoredPosition;
         rt.offsetMax = new Vector2(-25f, -25f);
         rt.offsetMin = new Vector2(25f, 25f);
 
-        return gameObject;
+        return panel;
     }
 
     private GameObject CreateItemGrid(GameObject parent, float space = 10f)
     {
-        GameObject gameObject = MonoBehaviour.Instantiate(itemGridPrefab, parent.transform);
+        GameObject grid = MonoBehaviour.Instantiate(itemGridPrefab, parent.transform);
 
-        RectTransform rt = gameObject.GetComponent<RectTransform>();
+        RectTransform rt = grid.GetComponent<RectTransform>();
         rt.anchoredPosition = parent.GetComponent<RectTransform>().anchoredPosition;
         rt.offsetMax = new Vector2(space * -1f, space * -1f);
         rt.offsetMin = new Vector2(space, space);
 
-        return gameObject;
+        return grid;
     }
 
     private void OnMouseEnter(StackableItemInterface stack)
@@ -392,29 +392,29 @@ public class ItemUIRenderer : RendererEventAbstract
             return null;
         }
 
-        GameObject gameObject = MonoBehaviour.Instantiate(quantityPopupPrefab, GetComponentInParent<Canvas>().transform, false);
-        gameObject.SetActive(false);
+        GameObject popup = MonoBehaviour.Instantiate(quantityPopupPrefab, GetComponentInParent<Canvas>().transform, false);
+        popup.SetActive(false);
 
-        dialogController = gameObject.GetComponent<DialogController>();
-        qtyController = gameObject.GetComponent<QuantityController>();
+        dialogController = popup.GetComponent<DialogController>();
+        qtyController = popup.GetComponent<QuantityController>();
         dialogController.Center();
 
         if (null != dialogRunner)
         {
             dialogController.dialogRunner = dialogRunner;
         }
-        return gameObject;
+        return popup;
     }
 
     private GameObject CreateItemDetail(Transform parent)
     {
-        GameObject gameObject = MonoBehaviour.Instantiate(itemDetailPrefab, parent, false);
-        RectTransform rt = gameObject.GetComponent<RectTransform>();
+        GameObject detail = MonoBehaviour.Instantiate(itemDetailPrefab, parent, false);
+        RectTransform rt = detail.GetComponent<RectTransform>();
         rt.anchorMin = new Vector2(0, 0);
         rt.anchorMax = new Vector2(1, 1);
         rt.offsetMin = new Vector2(25f, 25f);
         rt.offsetMax = new Vector2(-7f, -25f);
 
-        return gameObject;
+        return detail;
     }
 }

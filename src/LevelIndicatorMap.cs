@@ -83,10 +83,10 @@ public class LevelIndicatorMap : MonoBehaviour {
       if (alpha == 0) {
         continue;
       }
-      int rowIndex = (int) (i % textureWidth);
-      int colIndex = (int) (i / textureWidth);
+      int colIndex = (int) (i % textureWidth);
+      int rowIndex = (int) (i / textureWidth);
       GameObject instance = CreateIndicator(colors[i].r);
-      Vector2 newPosition = new Vector2((rowIndex - textureWidth / 2) * offsetX, (colIndex - textureHeight / 2) * offsetY);
+      Vector2 newPosition = new Vector2((colIndex - textureWidth / 2) * offsetX, (rowIndex - textureHeight / 2) * offsetY);
       RectTransform rect = instance.GetComponent<RectTransform>();
       rect.anchoredPosition = newPosition;
       Vector2 rectSizeDelta = rect.sizeDelta;

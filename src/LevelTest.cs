@@ -38,11 +38,11 @@ public class LevelTest : MonoBehaviour {
       if (alpha == 0) {
         continue;
       }
-      int rowIndex = (int) (i % textureWidth);
-      int colIndex = (int) (i / textureWidth);
+      int colIndex = (int) (i % textureWidth);
+      int rowIndex = (int) (i / textureWidth);
       GameObject instance = GameObject.Instantiate<GameObject>(indicatorPrefab, wrapper.transform, false);
-      Vector2 newPosition = new Vector2((rowIndex - textureWidth / 2) * offsetX, (colIndex - textureHeight / 2) * offsetY);
-      Debug.Log("x : " + rowIndex + " y : " + colIndex + " new pos : " + newPosition);
+      Vector2 newPosition = new Vector2((colIndex - textureWidth / 2) * offsetX, (rowIndex - textureHeight / 2) * offsetY);
+      Debug.Log("x : " + colIndex + " y : " + rowIndex + " new pos : " + newPosition);
       instance.GetComponent<RectTransform>().anchoredPosition = newPosition;
       Debug.Log(colors[i]);
     }

@@ -99,11 +99,11 @@ public class LinkInputIncrementer : MonoBehaviour {
 
   private void PopulateBaseLookup() {
     int length = digits.Length;
-    int b = 0;
+    int exponent = 0;
     baseLookup = new int[length];
     for (int i = length - 1; i >= 0; i --) {
-      baseLookup[i] = (int) Math.Pow(10, b);
-      b ++;
+      baseLookup[i] = (int) Math.Pow(10, exponent);
+      exponent ++;
     }
   }
 

@@ -194,18 +194,18 @@ public class Static_Block : Base_Block {
 							
 							case 12:
 								RaycastHit2D[] blockingtwo = Physics2D.RaycastAll(transform.position - (-(parentObj.transform.up*(float)parentScript.shootDirection) + transform.right*0.5f), -(parentObj.transform.up*(float)parentScript.shootDirection), 71.0f, (1<<LayerMask.NameToLayer("Block") | (1<<LayerMask.NameToLayer("Buildings")) | (1<<LayerMask.NameToLayer("Shields"))));
-                                float others = 71f;
+                                float beamLength = 71f;
                                 for (int i = 0; i < blockingtwo.Length; i++) {
                                     if (blockingtwo[i].collider.gameObject.tag != "Building") {
                                         Base_Block tempScript = blockingtwo[i].collider.gameObject.GetComponent<Base_Block>();
                                         if (tempScript != null && tempScript.shipID != shipID) {
-											others = Mathf.Abs(transform.position.y-blockingtwo[i].transform.position.y);
+											beamLength = Mathf.Abs(transform.position.y-blockingtwo[i].transform.position.y);
 											break;
 											}
                                     } else {
                                         simpleBuilding tempScript = blockingtwo[i].collider.gameObject.GetComponent<simpleBuilding>();
                                         if(tempScript != null && parentScript.teamID != 1){
-											others = Mathf.Abs(transform.position.y-blockingtwo[i].transform.position.y);
+											beamLength = Mathf.Abs(transform.position.y-blockingtwo[i].transform.position.y);
 											break;
 											}
                                     }
@@ -216,13 +216,13 @@ public class Static_Block : Base_Block {
                                         temp.transform.rotation = Quaternion.identity;
 										temp.GetComponent<Renderer>().enabled = true;
 										temp.transform.localScale = new Vector3(1.0f, 1.0f, temp.transform.localScale.z);
-                                        temp.transform.position = transform.position - ((others)/2) * (-(parentObj.transform.up * parentScript.shootDirection));
+                                        temp.transform.position = transform.position - ((beamLength)/2) * (-(parentObj.transform.up * parentScript.shootDirection));
                                         WeaponShot projectile = temp.GetComponent<WeaponShot>();
                                         projectile.shipID = shipID;
 										projectile.direction = parentScript.shootDirection;
 										projectile.team = parentScript.teamID;
 										projectile.tag = shotTag;
-                                        projectile.setParam(others);
+                                        projectile.setParam(beamLength);
 										temp.transform.SetParent(parentObj.transform);
 										projectile.forceScan();
 									}
@@ -341,10 +341,10 @@ public class Static_Block : Base_Block {
 		yield return new WaitForSeconds(0.4f);
 		while(rotation < 32){
 			int set = Random.Range(-11, 11);
-			RaycastHit2D test = Physics2D.Raycast(new Vector3(pos.x+set, -35f, 0f), transform.up*-parentScript.shootDirection, -195f, (1<<LayerMask.NameToLayer("Shields")));
+			RaycastHit2D shieldHit = Physics2D.Raycast(new Vector3(pos.x+set, -35f, 0f), transform.up*-parentScript.shootDirection, -195f, (1<<LayerMask.NameToLayer("Shields")));
 			float limiter = 0f;
-			if(test){
-				limiter = Mathf.Abs(pos.y - test.transform.position.y)-5f;
+			if(shieldHit){
+				limiter = Mathf.Abs(pos.y - shieldHit.transform.position.y)-5f;
 			}else{
 				limiter = 1000f;
 			}
@@ -586,25 +586,25 @@ public class Static_Block : Base_Block {
 					if(parentScript.userShip){
 						Camera.main.GetComponent<cameraEffects>().ShakeActivate(.5f, 0.3f);
 					}
-					GameObject test = (GameObject)Instantiate(ActiveBlock, transform.position, transform.rotation);
-					Active_Block script = test.GetComponent<Active_Block>();
+					GameObject looseBlock = (GameObject)Instantiate(ActiveBlock, transform.position, transform.rotation);
+					Active_Block script = looseBlock.GetComponent<Active_Block>();
 					script.shipID = shipID;
 					script.smallExplosion = smallExplosion;
 					script.largeExplosion = largeExplosion;
-					test.GetComponent<Rigidbody2D>().velocity = parentScript.GetComponent<Rigidbody2D>().velocity*1.1f;
-					test.transform.localScale = transform.localScale;
-					test.GetComponent<Renderer>().material.color = this.GetComponent<Renderer>().material.color;
+					looseBlock.GetComponent<Rigidbody2D>().velocity = parentScript.GetComponent<Rigidbody2D>().velocity*1.1f;
+					looseBlock.transform.localScale = transform.localScale;
+					looseBlock.GetComponent<Renderer>().material.color = this.GetComponent<Renderer>().material.color;
 					if(linkedSystem != null){
-						linkedSystem.transform.SetParent(test.transform);
+						linkedSystem.transform.SetParent(looseBlock.transform);
 						system_block system = linkedSystem.GetComponent<system_block>();
 						if(system.anim != null){
 							system.anim.SetBool("connected", false);
 						}
 						if(system.isExplosive){
-							test.gameObject.tag = "ar";
+							looseBlock.gameObject.tag = "ar";
 						}
 						if(linkedWeapon != null){
-							linkedWeapon.transform.SetParent(test.transform);
+							linkedWeapon.transform.SetParent(looseBlock.transform);
 							weapon_block weapon = linkedWeapon.GetComponent<weapon_block>();
 							parentScript.radar -= weapon.radarStr;
 							if(weapon.bomb){

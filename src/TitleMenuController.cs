@@ -21,7 +21,6 @@ public class TitleMenuController : MonoBehaviour
 
     public Button storyButton;
 
-    private static UnityAction<SaveFileMeta> db;
 
     public bool singleSave = true;
 
@@ -63,8 +62,8 @@ public class TitleMenuController : MonoBehaviour
 
     void OnStoryButtonClick()
     {
-        int IsSiblingIndex = storyButton.transform.GetSiblingIndex();
-        GameObject LoadGameButtonPanel = storyButton.transform.parent.GetChild(IsSiblingIndex + 1).gameObject;
+        int siblingIndex = storyButton.transform.GetSiblingIndex();
+        GameObject LoadGameButtonPanel = storyButton.transform.parent.GetChild(siblingIndex + 1).gameObject;
 
         LoadGameButtonPanel.SetActive(!LoadGameButtonPanel.activeInHierarchy);
         if (SaveManager.SaveController().IsEmpty())

@@ -62,18 +62,18 @@ public class aiController : MonoBehaviour {
 
             if (N["navPoints"].Value != string.Empty)
             {
-                string[] meh = N["navPoints"].Value.Split(',');
-                navSteps = new Vector3[(int)Mathf.Floor(meh.Length/2)];
-                for (int i = 0; i < meh.Length-1; i += 2)
+                string[] values = N["navPoints"].Value.Split(',');
+                navSteps = new Vector3[(int)Mathf.Floor(values.Length/2)];
+                for (int i = 0; i < values.Length-1; i += 2)
                 {
-                    navSteps[(int)Mathf.Floor(i / 2)] = new Vector3(float.Parse(meh[i], System.Globalization.CultureInfo.InvariantCulture), float.Parse(meh[i + 1], System.Globalization.CultureInfo.InvariantCulture), 0.0f);
+                    navSteps[(int)Mathf.Floor(i / 2)] = new Vector3(float.Parse(values[i], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[i + 1], System.Globalization.CultureInfo.InvariantCulture), 0.0f);
                 }
 
-                 meh = N["shootSteps"].Value.Split(',');
-                shootSteps = new int[meh.Length - 1];
-                for (int i = 0; i < meh.Length - 1; i++)
+                 values = N["shootSteps"].Value.Split(',');
+                shootSteps = new int[values.Length - 1];
+                for (int i = 0; i < values.Length - 1; i++)
                 {
-                    shootSteps[i] = int.Parse(meh[i]);
+                    shootSteps[i] = int.Parse(values[i]);
                 }
             }
             else
@@ -210,10 +210,10 @@ public class aiController : MonoBehaviour {
                 } else {
                     Gizmos.color = Color.green;
                 }
-                Vector3 meh = (Vector3)editorTargetPos;
-                Vector3 pop = new Vector3(meh.x + (navSteps[i].x * stepDuration * (-1 * 16)),meh.y + (-1 * stepDuration * navSteps[i].y * 16),transform.position.z);
-                editorTargetPos = pop;
-                Gizmos.DrawLine(meh, pop);
+                Vector3 segmentStart = (Vector3)editorTargetPos;
+                Vector3 segmentEnd = new Vector3(segmentStart.x + (navSteps[i].x * stepDuration * (-1 * 16)),segmentStart.y + (-1 * stepDuration * navSteps[i].y * 16),transform.position.z);
+                editorTargetPos = segmentEnd;
+                Gizmos.DrawLine(segmentStart, segmentEnd);
             }
         }
         else

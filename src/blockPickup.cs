@@ -30,16 +30,16 @@ public class blockPickup : itemPickup {
 							dialog.EnableAutomatic(1f);
 						}
 
-						Vector2 equation;
+						Vector2 dropEntry;
 						InventoryController inventory = SaveManager.InventoryController ();
 
 						switch (rarity) {
 							case blockPickup.Rarity.Common:
 							default: {
-								int guide = UnityEngine.Random.Range(0, this.level.dropList.commonBlock.Length);
-								int ID = (int)this.level.dropList.commonBlock [guide].y;
-								equation = new Vector2(this.level.dropList.commonBlock [guide].x, this.level.dropList.commonBlock [guide].y);
-								switch ((int)this.level.dropList.commonBlock [guide].x) {
+								int dropIndex = UnityEngine.Random.Range(0, this.level.dropList.commonBlock.Length);
+								int ID = (int)this.level.dropList.commonBlock [dropIndex].y;
+								dropEntry = new Vector2(this.level.dropList.commonBlock [dropIndex].x, this.level.dropList.commonBlock [dropIndex].y);
+								switch ((int)this.level.dropList.commonBlock [dropIndex].x) {
 									case 0:
 										// Hull
 										block = ItemFactory.Instance.Create(hullDictionary.items[ID]);										
@@ -65,10 +65,10 @@ public class blockPickup : itemPickup {
                             } break;
 							
 							case blockPickup.Rarity.Uncommon: {
-								int guide = UnityEngine.Random.Range(0, this.level.dropList.uncommonBlock.Length);
-								int ID = (int)this.level.dropList.uncommonBlock [guide].y;
-								equation = new Vector2(this.level.dropList.uncommonBlock [guide].x, this.level.dropList.uncommonBlock [guide].y);
-								switch ((int)this.level.dropList.uncommonBlock [guide].x) {
+								int dropIndex = UnityEngine.Random.Range(0, this.level.dropList.uncommonBlock.Length);
+								int ID = (int)this.level.dropList.uncommonBlock [dropIndex].y;
+								dropEntry = new Vector2(this.level.dropList.uncommonBlock [dropIndex].x, this.level.dropList.uncommonBlock [dropIndex].y);
+								switch ((int)this.level.dropList.uncommonBlock [dropIndex].x) {
 									case 0:
 										block = ItemFactory.Instance.Create(hullDictionary.items[ID]);
 										returnParticle = this.level.blockData.HullBlocks [ID].gameObject;
@@ -91,10 +91,10 @@ public class blockPickup : itemPickup {
                             } break;
 							
 							case blockPickup.Rarity.Rare: {
-								int guide = UnityEngine.Random.Range(0, this.level.dropList.rareBlock.Length);
-								equation = new Vector2(this.level.dropList.rareBlock [guide].x, this.level.dropList.rareBlock [guide].y);
-								int ID = (int)this.level.dropList.rareBlock [guide].y;
-								switch ((int)this.level.dropList.rareBlock [guide].x) {
+								int dropIndex = UnityEngine.Random.Range(0, this.level.dropList.rareBlock.Length);
+								dropEntry = new Vector2(this.level.dropList.rareBlock [dropIndex].x, this.level.dropList.rareBlock [dropIndex].y);
+								int ID = (int)this.level.dropList.rareBlock [dropIndex].y;
+								switch ((int)this.level.dropList.rareBlock [dropIndex].x) {
 									case 0:
 										block = ItemFactory.Instance.Create(hullDictionary.items[ID]);	
 										returnParticle = this.level.blockData.HullBlocks [ID].gameObject;
@@ -118,7 +118,7 @@ public class blockPickup : itemPickup {
 						
 						}
 						
-						this.level.pickupNotify(returnParticle,equation);
+						this.level.pickupNotify(returnParticle,dropEntry);
 						this.icon.SetActive(false);
 						this.collected = true;
 						this.particles.Stop();

@@ -27,7 +27,6 @@ public class builderCell : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 	public Image fittingMarker;
 	public GameObject errorLight;
 	public bool ScanVisited = false;
-	private static Dictionary<string, int> cr;
 
 
 	void Start() {

@@ -23,9 +23,9 @@ public class itemPickup : MonoBehaviour {
 		}
 		else{
 			this.driftCounter += Time.deltaTime*5;
-			float n = Mathf.Sign(Mathf.Floor(this.driftCounter) % 20.0f - 10.0f) * 10.0f;
-			Vector2 vector = new Vector2(base.transform.position.x + n, base.transform.position.y - 30f);
-			base.transform.position = Vector2.MoveTowards(base.transform.position, vector, Time.deltaTime*5);
+			float driftOffset = Mathf.Sign(Mathf.Floor(this.driftCounter) % 20.0f - 10.0f) * 10.0f;
+			Vector2 driftTarget = new Vector2(base.transform.position.x + driftOffset, base.transform.position.y - 30f);
+			base.transform.position = Vector2.MoveTowards(base.transform.position, driftTarget, Time.deltaTime*5);
 		}
 		if (base.transform.position.y <= -55f){
 			base.gameObject.SetActive(false);

@@ -522,7 +522,7 @@ public class shipFrame : MonoBehaviour {
 
 
 
-		int visitor = 0;
+		int cellIndex = 0;
 		int counter = 0;
 		GameObject tempBlock;
 		Static_Block[] tempList = new Static_Block[gridSize*gridSize];
@@ -544,11 +544,11 @@ public class shipFrame : MonoBehaviour {
 		for (int i = 0; i < gridSize; i++) {
 			blocks[i] = new GameObject[gridSize];
 			for (int j = 0; j < gridSize; j++) {
-				if (systemGrids [visitor] == string.Empty) {
-					systemGrids [visitor] = "-1";
+				if (systemGrids [cellIndex] == string.Empty) {
+					systemGrids [cellIndex] = "-1";
 				}
 
-				tempBlock = makeBlock (hexGrids [visitor], i, j, rotationGrids [visitor], hexColors [visitor], int.Parse(systemGrids [visitor]), weaponGrids [visitor], mirrorGrids [visitor]);
+				tempBlock = makeBlock (hexGrids [cellIndex], i, j, rotationGrids [cellIndex], hexColors [cellIndex], int.Parse(systemGrids [cellIndex]), weaponGrids [cellIndex], mirrorGrids [cellIndex]);
 				if (tempBlock != null) {
 					blocks [i] [j] = tempBlock;
 
@@ -582,7 +582,7 @@ public class shipFrame : MonoBehaviour {
 					tempBlock.SetActive(false);
 					counter++;
 				}
-				visitor++;
+				cellIndex++;
 			}
 		}
 
