@@ -83,7 +83,7 @@ public class AchievementTracker {
           Steamworks.SteamUserStats.SetStat(stat.GetName(), stat.floatValue);
           break;
         case StatType.STAT_AVGRATE:
-          Steamworks.SteamUserStats.UpdateAvgRateStat(stat.GetName(), stat.avg_numerator, (double) stat.avg_denominator);
+          Steamworks.SteamUserStats.UpdateAvgRateStat(stat.GetName(), stat.avg_numerator, stat.avg_denominator);
           Steamworks.SteamUserStats.GetStat(stat.GetName(), out stat.floatValue);
           break;
         default:

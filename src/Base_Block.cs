@@ -101,13 +101,13 @@ public class Base_Block : MonoBehaviour
 
 
                                 int indexFound;
-                                if((indexFound = parentScript.activeBombs[(int)weaponControl.projectileID].IndexOf(weaponControl)) != -1){
+                                if((indexFound = parentScript.activeBombs[weaponControl.projectileID].IndexOf(weaponControl)) != -1){
                                     
-                                    parentScript.activeBombs[(int)weaponControl.projectileID].RemoveAt(indexFound);
-                                    parentScript.destroyedBombs[(int)weaponControl.projectileID].Add(weaponControl);
+                                    parentScript.activeBombs[weaponControl.projectileID].RemoveAt(indexFound);
+                                    parentScript.destroyedBombs[weaponControl.projectileID].Add(weaponControl);
                                     
                                     
-                                    switch ((int)weaponControl.projectileID){
+                                    switch (weaponControl.projectileID){
                                 
                                         case 0:
                                             parentScript.plasmaBombCount--;
@@ -143,10 +143,10 @@ public class Base_Block : MonoBehaviour
                                             break;
                                     }
                                 }
-                                else if((indexFound = parentScript.inactiveBombs[(int)weaponControl.projectileID].IndexOf(weaponControl)) != -1)
+                                else if((indexFound = parentScript.inactiveBombs[weaponControl.projectileID].IndexOf(weaponControl)) != -1)
                                 {
-                                    parentScript.inactiveBombs[(int)weaponControl.projectileID].RemoveAt(indexFound);
-                                    parentScript.destroyedBombs[(int)weaponControl.projectileID].Add(weaponControl);
+                                    parentScript.inactiveBombs[weaponControl.projectileID].RemoveAt(indexFound);
+                                    parentScript.destroyedBombs[weaponControl.projectileID].Add(weaponControl);
                                 }
                             }
                             

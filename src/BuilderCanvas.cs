@@ -1188,7 +1188,7 @@ public class builderCanvas : MonoBehaviour
                     Debug.Log("_-------------------------------------_____---: unset eqwuip");
                     for (int i = 0; i < gridSize * gridSize; i++)
                     {
-                        gridValues[(int)Mathf.Floor(i / gridSize) % gridSize][i % gridSize].GetComponent<builderCell>().fittingMarker.gameObject.SetActive(false);
+                        gridValues[(i / gridSize) % gridSize][i % gridSize].GetComponent<builderCell>().fittingMarker.gameObject.SetActive(false);
                     }
                 }
 
@@ -1241,7 +1241,7 @@ public class builderCanvas : MonoBehaviour
                     Debug.Log("_-------------------------------------_____---: unset eqwuip");
                     for (int i = 0; i < gridSize * gridSize; i++)
                     {
-                        gridValues[(int)Mathf.Floor(i / gridSize) % gridSize][i % gridSize].GetComponent<builderCell>().fittingMarker.gameObject.SetActive(false);
+                        gridValues[(i / gridSize) % gridSize][i % gridSize].GetComponent<builderCell>().fittingMarker.gameObject.SetActive(false);
                     }
                 }
 
@@ -1296,7 +1296,7 @@ public class builderCanvas : MonoBehaviour
                 builderCell temp;
                 for (int i = 0; i < gridSize * gridSize; i++)
                 {
-                    temp = gridValues[(int)Mathf.Floor(i / gridSize) % gridSize][i % gridSize].GetComponent<builderCell>();
+                    temp = gridValues[(i / gridSize) % gridSize][i % gridSize].GetComponent<builderCell>();
                     if (temp.sState == "8" || temp.sState == "9" || temp.sState == "10")
                     {
                         temp.fittingMarker.gameObject.SetActive(true);

@@ -90,7 +90,7 @@ public class EquipmentDictionary : ItemDictionaryAbstract
 
     public void Remove(EquipmentData item)
     {
-        this.GetList().Remove ((EquipmentData) item);
+        this.GetList().Remove (item);
     }
 
     public override ItemDataInterface Find(int index)

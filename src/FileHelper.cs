@@ -37,7 +37,7 @@ public static class FileHelper {
 		// Clamp so the substrings never run past the hash: a 40-character SHA1 hex string with
 		// size 50 gives depth 0 and an empty result.
 		if (depth * size > strLen) {
-			depth = (int) strLen / size;
+			depth = strLen / size;
 		}
 
 		int st = 0;

@@ -86,7 +86,7 @@ public class HullDictionary : ItemDictionaryAbstract
 
     public void Remove(HullData item)
     {
-        this.GetList().Remove ((HullData) item);
+        this.GetList().Remove (item);
     }
 
     /// <summary>

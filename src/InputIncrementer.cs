@@ -16,7 +16,7 @@ public class InputIncrementer : MonoBehaviour {
         Sync(input.text);
 
         starting_value = val;
-        int max_val = (int) System.Math.Ceiling( System.Math.Pow(10, (double)input.characterLimit)) - 1;
+        int max_val = (int) System.Math.Ceiling( System.Math.Pow(10, input.characterLimit)) - 1;
         if (input.characterLimit > 0 && max > max_val) max = max_val;
     }
 

@@ -149,10 +149,10 @@ public sealed class ItemFactory
             {
                 string[] bits = new string[] {
                     dict.title,
-                    System.Convert.ToInt32(dict.IndexOf(item)).ToString(),
+                    dict.IndexOf(item).ToString(),
                     item.GetID().ToString(),
                     item.title,
-                    ((object)item).GetType().ToString() };
+                    item.GetType().ToString() };
                 
                 return string.Join(delim, bits);
             }
@@ -195,12 +195,12 @@ public sealed class ItemFactory
                                 id));
             }
 
-            else if (((object)item).GetType().ToString() != dataType)
+            else if (item.GetType().ToString() != dataType)
             {
                 Debug.LogError(string.Format(
                     "Cannot deserialize {0} type miss match {1} != {2}",
                     item.GetTitle(),
-                    ((object)item).GetType().ToString(),
+                    item.GetType().ToString(),
                     dataType));
             }
             else

@@ -84,7 +84,7 @@ public class LevelDictionary : ItemDictionaryAbstract
 
     public void Remove(LevelData item)
     {
-        this.GetList().Remove ((LevelData) item);
+        this.GetList().Remove (item);
     }
 
     /// <summary>

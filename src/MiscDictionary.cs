@@ -85,7 +85,7 @@ public class MiscDictionary : ItemDictionaryAbstract
 
     public void Remove(MiscData item)
     {
-        this.GetList().Remove ((MiscData) item);
+        this.GetList().Remove (item);
     }
 
     /// <summary>

@@ -89,7 +89,7 @@ public class ProjectileDictionary : ItemDictionaryAbstract
 
     public void Remove(ProjectileData item)
     {
-        this.GetList().Remove ((ProjectileData) item);
+        this.GetList().Remove (item);
     }
 
     public override ItemDataInterface Find(int index)

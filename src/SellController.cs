@@ -290,7 +290,7 @@ public class SellController : MonoBehaviour
 			// stub not found need to add a stub
 			var tags = ItemFactory.Instance.tagMap.GetTags (data) ;
 			var tab = itemUIRenderer.FindItemGridController (tags [0].NiceName ());
-			tab.itemList.Add((StackableItemInterface)ItemSlot.Create(item, q));
+			tab.itemList.Add(ItemSlot.Create(item, q));
 			tab.Render ();
 			return;
 		}

@@ -156,7 +156,7 @@ public class SettingChooserGrid: MonoBehaviour
             return;
         }
         int to = children.FindIndex(
-            (GameObject go) => { return (GameObject) go == optionGO;}
+            (GameObject go) => { return go == optionGO;}
         );
         if (-1 == to)
         {

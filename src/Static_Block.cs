@@ -90,7 +90,7 @@ public class Static_Block : Base_Block {
 							break;
 							
 							case 2:
-								RaycastHit2D[] blocking = Physics2D.RaycastAll(transform.position - (-(parentObj.transform.up*(float)parentScript.shootDirection) + transform.right*0.5f), -(parentObj.transform.up*(float)parentScript.shootDirection), 71.0f, (1<<LayerMask.NameToLayer("Block") | (1<<LayerMask.NameToLayer("Buildings")) | (1<<LayerMask.NameToLayer("Shields"))));
+								RaycastHit2D[] blocking = Physics2D.RaycastAll(transform.position - (-(parentObj.transform.up*parentScript.shootDirection) + transform.right*0.5f), -(parentObj.transform.up*parentScript.shootDirection), 71.0f, (1<<LayerMask.NameToLayer("Block") | (1<<LayerMask.NameToLayer("Buildings")) | (1<<LayerMask.NameToLayer("Shields"))));
                                 float offsetLazer = 71f;
 								for(int i = 0; i < blocking.Length; i++){
 									if(blocking[i].collider.gameObject.tag != "Building"){
@@ -113,7 +113,7 @@ public class Static_Block : Base_Block {
                                         temp.transform.rotation = Quaternion.identity;
 										temp.GetComponent<Renderer>().enabled = true;
 										temp.transform.localScale = new Vector3(1.0f, 1.0f, temp.transform.localScale.z);
-                                        temp.transform.position = transform.position - ((offsetLazer)/2) * (-(parentObj.transform.up*(float)parentScript.shootDirection));
+                                        temp.transform.position = transform.position - ((offsetLazer)/2) * (-(parentObj.transform.up*parentScript.shootDirection));
                                         WeaponShot projectile = temp.GetComponent<WeaponShot>();
                                         projectile.shipID = shipID;
 										projectile.direction = parentScript.shootDirection;
@@ -193,7 +193,7 @@ public class Static_Block : Base_Block {
 							break;
 							
 							case 12:
-								RaycastHit2D[] blockingtwo = Physics2D.RaycastAll(transform.position - (-(parentObj.transform.up*(float)parentScript.shootDirection) + transform.right*0.5f), -(parentObj.transform.up*(float)parentScript.shootDirection), 71.0f, (1<<LayerMask.NameToLayer("Block") | (1<<LayerMask.NameToLayer("Buildings")) | (1<<LayerMask.NameToLayer("Shields"))));
+								RaycastHit2D[] blockingtwo = Physics2D.RaycastAll(transform.position - (-(parentObj.transform.up*parentScript.shootDirection) + transform.right*0.5f), -(parentObj.transform.up*parentScript.shootDirection), 71.0f, (1<<LayerMask.NameToLayer("Block") | (1<<LayerMask.NameToLayer("Buildings")) | (1<<LayerMask.NameToLayer("Shields"))));
                                 float beamLength = 71f;
                                 for (int i = 0; i < blockingtwo.Length; i++) {
                                     if (blockingtwo[i].collider.gameObject.tag != "Building") {

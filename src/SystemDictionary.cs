@@ -89,7 +89,7 @@ public class SystemDictionary : ItemDictionaryAbstract
 
     public void Remove(SystemData item)
     {
-        this.GetList().Remove ((SystemData) item);
+        this.GetList().Remove (item);
     }
 
     /// <summary>

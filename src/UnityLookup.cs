@@ -37,7 +37,7 @@ public static class UnityLookup
     public static T FindChildRecursive<T>(Transform parent, string name, bool checkChildComponents = false) 
         where T : MonoBehaviour 
     {
-        Transform childTransform = FindChildRecursive(parent, name) as Transform;
+        Transform childTransform = FindChildRecursive(parent, name);
         if (childTransform == null) 
             return null;
 

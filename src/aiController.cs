@@ -63,10 +63,10 @@ public class aiController : MonoBehaviour {
             if (N["navPoints"].Value != string.Empty)
             {
                 string[] values = N["navPoints"].Value.Split(',');
-                navSteps = new Vector3[(int)Mathf.Floor(values.Length/2)];
+                navSteps = new Vector3[values.Length/2];
                 for (int i = 0; i < values.Length-1; i += 2)
                 {
-                    navSteps[(int)Mathf.Floor(i / 2)] = new Vector3(float.Parse(values[i], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[i + 1], System.Globalization.CultureInfo.InvariantCulture), 0.0f);
+                    navSteps[i / 2] = new Vector3(float.Parse(values[i], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[i + 1], System.Globalization.CultureInfo.InvariantCulture), 0.0f);
                 }
 
                  values = N["shootSteps"].Value.Split(',');

@@ -611,7 +611,7 @@ public class levelComplete : MonoBehaviour {
         if (i != null) {
             // Broadcasts the unlock, adds one copy to the inventory through AddMerge, then lets
             // the level show a pickup notice for the same index.
-            ItemUnlockSubscription itemSub = (ItemUnlockSubscription)new ItemUnlockSubscription(i.data);
+            ItemUnlockSubscription itemSub = new ItemUnlockSubscription(i.data);
             InventoryController inventoryControl = SaveManager.InventoryController();
             EventManager.Broadcast("item.unlock", itemSub);
 

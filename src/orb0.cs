@@ -26,7 +26,7 @@ public class orb0 : WeaponShot {
 			stopSpawn =true;
 			OnSDestroy();
 		} else {
-			defaultVector = this.transform.up+this.transform.right*(float)(this.hdirection);
+			defaultVector = this.transform.up+this.transform.right*this.hdirection;
 			moveShot();
 			checkFront();
 		}

@@ -61,25 +61,25 @@ public class orbBomb : WeaponShot {
 		//own ship, which would delete the shot.
 		hitRay0 = Physics2D.Raycast (
 			(Vector2) this.transform.position + new Vector2 (7, 7),
-			(Vector2) this.transform.up * (float) direction,
+			(Vector2) this.transform.up * direction,
 			-7,
 			1 << LayerMask.NameToLayer ("Weapon")
 		);
 		hitRay1 = Physics2D.Raycast (
 			(Vector2) this.transform.position + new Vector2 (-7, -7),
-			(Vector2) this.transform.up * (float) direction,
+			(Vector2) this.transform.up * direction,
 			7,
 			1 << LayerMask.NameToLayer ("Weapon")
 		);
 		hitRay0Right = Physics2D.Raycast (
 			(Vector2) this.transform.position + new Vector2 (7, 7),
-			(Vector2) this.transform.right * (float) direction,
+			(Vector2) this.transform.right * direction,
 			-7,
 			1 << LayerMask.NameToLayer ("Weapon")
 		);
 		hitRay1Right = Physics2D.Raycast (
 			(Vector2) this.transform.position + new Vector2 (-7, -7),
-			(Vector2) this.transform.right * (float) direction,
+			(Vector2) this.transform.right * direction,
 			7,
 			1 << LayerMask.NameToLayer ("Weapon")
 		);
@@ -180,25 +180,25 @@ public class orbBomb : WeaponShot {
 			
 			hitRay0 = Physics2D.Raycast (
 				(Vector2) this.transform.position + new Vector2 (7, 7),
-				(Vector2) this.transform.up * (float) direction,
+				(Vector2) this.transform.up * direction,
 				-7,
 				1 << LayerMask.NameToLayer ("Block") | 1 << LayerMask.NameToLayer ("Shields") | 1 << LayerMask.NameToLayer ("Buildings")
 			);
 			hitRay1 = Physics2D.Raycast (
 				(Vector2) this.transform.position + new Vector2 (-7, -7),
-				(Vector2) this.transform.up * (float) direction,
+				(Vector2) this.transform.up * direction,
 				7,
 				1 << LayerMask.NameToLayer ("Block") | 1 << LayerMask.NameToLayer ("Shields") | 1 << LayerMask.NameToLayer ("Buildings")
 			);
 			hitRay0Right = Physics2D.Raycast (
 				(Vector2) this.transform.position + new Vector2 (7, 7),
-				(Vector2) this.transform.right * (float) direction,
+				(Vector2) this.transform.right * direction,
 				-7,
 				1 << LayerMask.NameToLayer ("Block") | 1 << LayerMask.NameToLayer ("Shields") | 1 << LayerMask.NameToLayer ("Buildings")
 			);
 			hitRay1Right = Physics2D.Raycast (
 				(Vector2) this.transform.position + new Vector2 (-7, -7),
-				(Vector2) this.transform.right * (float) direction,
+				(Vector2) this.transform.right * direction,
 				7,
 				1 << LayerMask.NameToLayer ("Block") | 1 << LayerMask.NameToLayer ("Shields") | 1 << LayerMask.NameToLayer ("Buildings")
 			);

@@ -218,7 +218,7 @@ public class shipFrame : MonoBehaviour {
 		blocks = new GameObject[gridSize][];
 
 		if (!userShip) {
-			droptTable = (drops)gameObject.GetComponent <drops> ();
+			droptTable = gameObject.GetComponent <drops> ();
 		} else {
 			mainCamera = Camera.main;
 			defaultCameraPos = new Vector3 (0, 0, 6);

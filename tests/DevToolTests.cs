@@ -122,14 +122,14 @@ public class DevToolTests : GameTest
         debug.AddCredit(250);
         Assert.Equal(250, Player.credits);
         debug.AddRandomItem();
-        ItemStack stack = (ItemStack)Player.inventory.GetItemStacks().Single();
+        StackableItemInterface stack = Player.inventory.GetItemStacks().Single();
         Assert.InRange(stack.GetQuantity(), 1, 19);
         Assert.Contains(stack.GetItem().data, Enumerable.Range(0, debug.dictionary.ItemCount()).Select(debug.dictionary.Find));
         ItemDataInterface last = debug.dictionary.Find(debug.dictionary.ItemCount() - 1);
         Assert.True(Enumerable.Range(0, 200).Any(_ =>
         {
             debug.AddRandomItem();
-            return Player.inventory.GetItemStacks().Any(s => ((ItemStack)s).GetItem().data == last);
+            return Player.inventory.GetItemStacks().Any(s => s.GetItem().data == last);
         }), "the last item never came up");
         NoExceptions();
     }

@@ -357,7 +357,7 @@ public abstract class PlayTest : WorldTest
     }
 
     /// <summary>How many items the player's inventory holds.</summary>
-    protected static int Items() { return SaveManager.InventoryController().GetItemStacks().Sum(s => ((ItemStack)s).quantity); }
+    protected static int Items() { return SaveManager.InventoryController().GetItemStacks().Sum(s => s.GetQuantity()); }
 
     /// <summary>Holds a key down for a number of frames, then lets it go.</summary>
     public static void Hold(KeyCode key, int frames)
