@@ -158,8 +158,7 @@ public class Base_Block : MonoBehaviour
                         }
                     }
                     
-                    GameObject exp;
-                    exp = smallExplosion.fetch(true);
+                    GameObject exp = smallExplosion.fetch(true);
                     exp.transform.rotation = this.transform.rotation;
                     exp.transform.position = this.transform.position;
 
@@ -172,14 +171,12 @@ public class Base_Block : MonoBehaviour
         //block has been destroyed, this prefab is now the destroyed block
         else if(!stopSpawn){
             if(tag == "ar" && largeExplosion != null){
-                GameObject exp;
-                exp = largeExplosion.fetch(true);
+                GameObject exp = largeExplosion.fetch(true);
                 exp.transform.position = transform.position;
                 exp.transform.rotation = transform.rotation;
             }
             else if(smallExplosion != null){
-                GameObject exp;
-                exp = smallExplosion.fetch(true);
+                GameObject exp = smallExplosion.fetch(true);
                 if(exp != null){
                     exp.transform.position = transform.position;
                     exp.transform.rotation = transform.rotation;

@@ -62,8 +62,7 @@ public static class FileHelper {
 	public static FileInfo CreateHashFileInfo (string key, string file_name, string file_path, string ext = "gd") {
 		// E.g. path "saves/", hash h and ext "gd" give "saves/h.gd".
 		string file = ConcatPath(file_path, HashFileName(key, file_name), "/") + "." + ext;
-		FileInfo info = new FileInfo(file);
-		return info;
+		return new FileInfo(file);
 	}
 
 	public static string HashFileName (string key, string file_name, string hash_algo = "SHA256") {

@@ -82,9 +82,7 @@ public static class GameStorageOld
 
   public static SaveFileAbstract Latest()
   {
-     SaveFileAbstract latest = null;
-
-    return latest;
+    return null;
   }
 
   public static SaveFileAbstract GetCurrent() {

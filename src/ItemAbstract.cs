@@ -25,13 +25,11 @@ public abstract class ItemAbstract : System.Runtime.Serialization.ISerializable 
     public ItemAbstract(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
 
         string serialized_item_data = (string) info.GetValue("item_data", typeof(string));
-        ItemDataAbstract dataAbstractResult = ItemFactory.Instance.Deserialize(serialized_item_data);
-        this.data = dataAbstractResult;
+        this.data = ItemFactory.Instance.Deserialize(serialized_item_data);
     }
 
     public virtual void GetObjectData (System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) 
     {
-        ItemDataAbstract da = (ItemDataAbstract) this.data;
         string serialized_item_data = ItemFactory.Instance.Serialize((ItemDataAbstract) this.data);
 
         info.AddValue("item_data", serialized_item_data, typeof(string));

@@ -43,7 +43,7 @@ public class LevelGrid : MonoBehaviour {
       for (int i = 0; i < gridItems.Count; i ++) {
         GameObject instance = gridItems[i];
         LevelGridTile tile = instance.GetComponent<LevelGridTile>();
-        PlayerLevel level = playerController.GetPlayerLevel(tile.data, true);
+        playerController.GetPlayerLevel(tile.data, true);
         
         if(i == 0){
           tile.Unlock();

@@ -35,15 +35,12 @@ public class OutEffect : MonoBehaviour {
 		StartScale = rect.localScale;
 		StartRotation = rect.rotation.eulerAngles;
 		if(image != null) {
-			float END_ALPHA = image.color.a;
 			StartColor = image.color;
 			StartColor.a = 1;
 		} else {
 			text = GetComponent<Text>();
 			if(text != null) {
-				float END_ALPHA = text.color.a;
 				StartColor = text.color;
-				StartColor.a = END_ALPHA;
 			}
 		}
 	}

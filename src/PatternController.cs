@@ -347,8 +347,7 @@ public class PatternController : MonoBehaviour
 
     public JSONNode pickShip()
     {
-        JSONNode N = JSON.Parse(fileContents[shipSelected]);
-        return N;
+        return JSON.Parse(fileContents[shipSelected]);
     }
 
     public int pickShipCount(JSONNode design)
@@ -417,9 +416,6 @@ public class PatternController : MonoBehaviour
 
     public int pickAI(int pattern)
     {
-        int ai = 0;
-
-        ai = UnityEngine.Random.Range(0, 4);
-        return ai;
+        return UnityEngine.Random.Range(0, 4);
     }
 }

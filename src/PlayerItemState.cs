@@ -26,8 +26,7 @@ public class PlayerItemState : ISerializable
 	public PlayerItemState(SerializationInfo info, StreamingContext context)
 	{
 		string data = (string)info.GetValue("item_data", typeof(string));
-		ItemDataAbstract iData = ItemFactory.Instance.Deserialize(data, "|");
-		this.item = iData;
+		this.item = ItemFactory.Instance.Deserialize(data, "|");
 		// saves made before the flag was written hold none: those items read as unlocked
 		foreach(SerializationEntry entry in info)
 		{

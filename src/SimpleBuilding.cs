@@ -115,8 +115,7 @@ public class simpleBuilding : MonoBehaviour
         
         if (collider.tag == "weapon_p" && !dead)
         {
-            GameObject go = collider;
-            WeaponShot sScript = go.GetComponent<WeaponShot>();
+            WeaponShot sScript = collider.GetComponent<WeaponShot>();
             if (sScript != null && sScript.shipID != -1 && sScript.team != 1)
             {
                 hp -= damage;

@@ -24,7 +24,6 @@ public class TagCollection
         /// thus the tagnames are assumed to be in sorted order.  We add it this way so that
         /// the class owns and ID referencing mechanism
         for (int i = 0; i < tags.Length; i++) {
-            string tagName = tags[i];
             this.Add(tags[i]);
         }
     }

@@ -41,7 +41,6 @@ public static class UnityLookup
         if (childTransform == null) 
             return null;
 
-        System.Type type = typeof(T);
         // GetComponentInChildren also checks the found object itself before its children.
         return checkChildComponents ? childTransform.GetComponentInChildren<T>() 
             : childTransform.GetComponent<T>();

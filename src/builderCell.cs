@@ -79,9 +79,7 @@ public class builderCell : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 		double r = ((HexToInt (color [1]) + HexToInt (color [0]) * 16d))/255d;
 		double g = ((HexToInt (color [3]) + HexToInt (color [2]) * 16d))/255d;
 		double b = ((HexToInt (color [5]) + HexToInt (color [4]) * 16d))/255d;
-		Color nCol = new Color ((float)r, (float)g, (float)b);
-
-		return nCol;
+		return new Color ((float)r, (float)g, (float)b);
 	}
 
 	public int HexToInt(char hexChar) {

@@ -29,23 +29,19 @@ public class dropTable : MonoBehaviour {
 		if ((this.RareCSV != null) && (this.uncommonCSV != null) && (this.commonCSV != null)){
 			addSeasonal();
 			if (this.RareCSV != string.Empty){
-				string workingString = this.RareCSV;
-				this.rareBlock = parseWorkingString(workingString);
+				this.rareBlock = parseWorkingString(this.RareCSV);
 			}
 			
 			if (this.uncommonCSV != string.Empty){
-				string workingString = this.uncommonCSV;
-				this.uncommonBlock = parseWorkingString(workingString);
+				this.uncommonBlock = parseWorkingString(this.uncommonCSV);
 			}
 			
 			if (this.commonCSV != string.Empty){
-				string workingString = this.commonCSV;
-				this.commonBlock = parseWorkingString(workingString);
+				this.commonBlock = parseWorkingString(this.commonCSV);
 			}
 			
 			if (this.rankCSV != string.Empty){
-				string workingString = this.rankCSV;
-				Vector2[] CSVRank = this.parseWorkingString(workingString);
+				Vector2[] CSVRank = this.parseWorkingString(this.rankCSV);
 				this.SRankItem = CSVRank[0];
 				this.ARankItem = CSVRank[1];
 				this.BRankItem = CSVRank[2];

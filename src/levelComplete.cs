@@ -343,8 +343,6 @@ public class levelComplete : MonoBehaviour {
                         // adds no further credit.
                         PlayerController playerControl = SaveManager.PlayerController();
                         playerControl.AddCredit(Mathf.Floor(Globals.Score));
-                        LevelDictionary levelDictionary =
-                            (LevelDictionary)ItemFactory.Instance.FindDictionary<LevelDictionary>();
                         SaveLoadController save = SaveManager.SaveController();
 
                         save.Save();

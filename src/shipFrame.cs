@@ -957,8 +957,6 @@ public class shipFrame : MonoBehaviour {
 
 		if (id != string.Empty)
 		{
-			int.Parse (id);
-
 			tallyHull (int.Parse (id));
 
 			hullBlock = (GameObject)Instantiate (level.blockData.HullBlocks [int.Parse (id)].gameObject, new Vector3 (this.transform.position.x+x, this.transform.position.y+y, 0)*imgScale, Quaternion.identity);

@@ -429,7 +429,6 @@ namespace UnityEngine
             }
             c.destroyed = true;
             if (!(c is Transform)) c.gameObject.components.Remove(c);
-            else c.destroyed = true;
         }
 
         // ---- queries ----
@@ -540,7 +539,6 @@ namespace UnityEngine
             foreach (var pair in map) if (pair.Value is MonoBehaviour mb) made.Add(mb);
             bool outer = deferred == null;
             if (outer) deferred = new List<MonoBehaviour>();
-            List<MonoBehaviour> list = deferred;
             if (placement != null)
             {
                 clone.transform.position = placement.Item1;

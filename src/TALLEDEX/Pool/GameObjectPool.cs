@@ -47,8 +47,7 @@ namespace TALLEDEX.Pool
 	}
 
 	public GameObject fetch (bool activate = true) {
-		GameObject return_object = null;
-		return_object = _pool[last];
+		GameObject return_object = _pool[last];
 		// Hands objects out in turn whether or not they are still active: with size 3, fetches
 		// return slots 0, 1, 2, 0.
 		last = (last + 1) % size;
