@@ -5,7 +5,7 @@ using Steamworks;
 //Achievement stat is basically just a glorified wrapper class for stats
 
 public class AchievementStat {
-  public StatType type = 0;
+  public StatType type = StatType.STAT_INT;
   //Do not change them at runtime
   public int ID = 0;
   public int intValue = 0;

@@ -42,7 +42,7 @@ public abstract class GameEntity : MonoBehaviour
 		if( lockRotation ) {
         	base.transform.rotation = Quaternion.Euler (this.facing * -1f);
 		}
-        this.trajectory = new Vector3(Mathf.Sin(this.facing.z * 3.1415927f / 180f), Mathf.Cos(this.facing.z * 3.1415927f / 180f), 0f);
+        this.trajectory = new Vector3(Mathf.Sin(this.facing.z * Mathf.PI / 180f), Mathf.Cos(this.facing.z * Mathf.PI / 180f), 0f);
         if (this.thrustState) {
             this.physics.AddForce (this.acceleration * base.transform.up);
         }

@@ -85,13 +85,13 @@ public class LevelController : MonoBehaviour {
 
       switch(TutorialController.GetCurrentStep()){
         case TutorialController.TutorialStep.LEVEL:
-        MasterController.LoadSceneSingle((SceneIndex)System.Enum.Parse(typeof(SceneIndex),"TUTORIAL"));
+        MasterController.LoadSceneSingle(SceneIndex.TUTORIAL);
         break;
         case TutorialController.TutorialStep.LEVEL2:
-        MasterController.LoadSceneSingle((SceneIndex)System.Enum.Parse(typeof(SceneIndex),"TUTORIAL2"));
+        MasterController.LoadSceneSingle(SceneIndex.TUTORIAL2);
         break;
         case TutorialController.TutorialStep.LEVEL3:
-        MasterController.LoadSceneSingle((SceneIndex)System.Enum.Parse(typeof(SceneIndex),"TUTORIAL3"));
+        MasterController.LoadSceneSingle(SceneIndex.TUTORIAL3);
         break;
       }
 

@@ -185,7 +185,7 @@ public class TutorialController : SingletonMonoBehavior<TutorialController>
                         && !elementObject.activeInHierarchy);
                 break;
             case TutorialStep.HANGAR:
-                status =   (SceneManager.GetActiveScene().buildIndex == 8);
+                status =   (SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.UI_EDITOR);
                 break;
             case TutorialStep.HULL_SELECT:
             case TutorialStep.HULL_SELECT2:
@@ -224,26 +224,26 @@ public class TutorialController : SingletonMonoBehavior<TutorialController>
             case TutorialStep.EXIT:
             case TutorialStep.EXIT2:
             case TutorialStep.EXIT3:
-                status =   (SceneManager.GetActiveScene().buildIndex == 2);
+                status =   (SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.UI_HANGER);
                 break;
             case TutorialStep.HANGAR2:
             case TutorialStep.HANGAR3:
             case TutorialStep.HANGAR4:
-                status =   (SceneManager.GetActiveScene().buildIndex == 3);
+                status =   (SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.UI_LEVEL_SELECT);
                 break;
             case TutorialStep.LEVEL:
-                status =   (SceneManager.GetActiveScene().buildIndex == 19);
+                status =   (SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.TUTORIAL);
                 break;
             case TutorialStep.LEVEL2:
-                status =   (SceneManager.GetActiveScene().buildIndex == 26);
+                status =   (SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.TUTORIAL2);
                 break;
             case TutorialStep.LEVEL3:
-                status =   (SceneManager.GetActiveScene().buildIndex == 27);
+                status =   (SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.TUTORIAL3);
                 break;
             case TutorialStep.GAME:
             case TutorialStep.GAME2:
             case TutorialStep.GAME3:
-                status =   (SceneManager.GetActiveScene().buildIndex == 2);
+                status =   (SceneManager.GetActiveScene().buildIndex == (int)SceneIndex.UI_HANGER);
                 break;
             case TutorialStep.HULL_PLACE2:
                 status =   (elementObject != null

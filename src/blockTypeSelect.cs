@@ -18,19 +18,19 @@ public class blockTypeSelect : MonoBehaviour
     DecorationButtons.SetActive(false);
     switch (value)
     {
-      case 0:
+      case (int)blockSelect.blockType.HULL:
         HullButtons.SetActive(true);
         break;
-      case 1:
+      case (int)blockSelect.blockType.WING:
         WingButtons.SetActive(true);
         break;
-      case 2:
+      case (int)blockSelect.blockType.SYSTEM:
         SystemButtons.SetActive(true);
         break;
-      case 3:
+      case (int)blockSelect.blockType.EQUIPMENT:
         EquipmentButtons.SetActive(true);
         break;
-      case 4:
+      case (int)blockSelect.blockType.DECORATION:
         DecorationButtons.SetActive(true);
         break;
 

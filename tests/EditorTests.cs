@@ -120,11 +120,11 @@ public class EditorTests : WorldTest
                 palette.buttonTemplate = template;
                 return palette.gameObject;
             }).ToArray();
-            tabs.HullButtons = palettes[0];
-            tabs.WingButtons = palettes[1];
-            tabs.SystemButtons = palettes[2];
-            tabs.EquipmentButtons = palettes[3];
-            tabs.DecorationButtons = palettes[4];
+            tabs.HullButtons = palettes[(int)HULL];
+            tabs.WingButtons = palettes[(int)WING];
+            tabs.SystemButtons = palettes[(int)SYSTEM];
+            tabs.EquipmentButtons = palettes[(int)EQUIPMENT];
+            tabs.DecorationButtons = palettes[(int)DECORATION];
         });
     }
 
