@@ -1256,7 +1256,7 @@ public class builderCanvas : MonoBehaviour
                 hullInfo.Maneuvering.text = "" + tempWeaponBlock.maneuvering;
                 hullInfo.thrust.text = "" + tempWeaponBlock.thrust;
                 hullInfo.capacitor.text = "" + tempWeaponBlock.capacitor;
-                hullInfo.BlockName.text = tempWeaponBlock.name; ;
+                hullInfo.BlockName.text = tempWeaponBlock.name;
 
                 hullInfo.icon.sprite = tempObj.GetComponent<SpriteRenderer>().sprite;
 

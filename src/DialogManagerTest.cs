@@ -31,7 +31,7 @@ public class DialogManagerTest : MonoBehaviour {
 	 * get a random choice to display dynamically
 	 */ 
 	public string GetRandomDialog () {
-		System.Collections.Generic.List<string> keys = SingletonMonoBehavior<DialogManager>.instance.ListKeys();
+		System.Collections.Generic.List<string> keys = DialogManager.instance.ListKeys();
 		System.Random rnd = new System.Random();
 		// Sorting by a fresh random number per key shuffles the list; the loop below returns its
 		// first entry, or null when there are no keys.

@@ -40,11 +40,11 @@ public abstract class GameEntity : MonoBehaviour
             this.facing = new Vector3(0f, 0f, this.facing.z % 360f);
         }
 		if( lockRotation ) {
-        	base.transform.rotation = Quaternion.Euler (this.facing * -1f);
+        	transform.rotation = Quaternion.Euler (this.facing * -1f);
 		}
         this.trajectory = new Vector3(Mathf.Sin(this.facing.z * Mathf.PI / 180f), Mathf.Cos(this.facing.z * Mathf.PI / 180f), 0f);
         if (this.thrustState) {
-            this.physics.AddForce (this.acceleration * base.transform.up);
+            this.physics.AddForce (this.acceleration * transform.up);
         }
         this.EntityUpdate ();
     }

@@ -7,7 +7,7 @@ public class InputBindingReader {
 
 	private string xmlFile;
 
-	private Dictionary<InputBindingReader.ParseState, System.Action<XmlReader>> parseMap;
+	private Dictionary<ParseState, System.Action<XmlReader>> parseMap;
 
 	public enum ParseState {
 		NONE, INIT, KEYBINDINGS, KEYBINDING, ACTION, BINDINGS, BINDING, CONTROL, KEYCODE, ERROR, COMPLETE
@@ -23,7 +23,7 @@ public class InputBindingReader {
 	public InputBindingReader () {
 		xmlFile = FileHelper.ConcatPersistentPath ("/config-key-binding.xml", "/");
 
-		parseMap = new Dictionary<InputBindingReader.ParseState, System.Action<XmlReader>> ();
+		parseMap = new Dictionary<ParseState, System.Action<XmlReader>> ();
 		parseMap.Add (ParseState.NONE, ParseInit);
 		parseMap.Add (ParseState.INIT, ParseKeyBindings);
 		parseMap.Add (ParseState.KEYBINDINGS, ParseKeyBinding);

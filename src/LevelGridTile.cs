@@ -13,8 +13,8 @@ public class LevelGridTile : MonoBehaviour, IPointerClickHandler {
   public Sprite defaultSprite;
   public Image frame;
   public Image icon;
-  public LevelGridTile.LockStateEvent onLockStateChange = new LevelGridTile.LockStateEvent();
-  public LevelGridTile.LockStateEvent onSelectStateChange = new LevelGridTile.LockStateEvent();
+  public LockStateEvent onLockStateChange = new LockStateEvent();
+  public LockStateEvent onSelectStateChange = new LockStateEvent();
   private bool selected;
   private bool shownHint = false;
 

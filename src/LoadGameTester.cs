@@ -68,7 +68,7 @@ public class LoadGameTester : MonoBehaviour {
         int randomScore = Random.Range(1, 99999);
         LevelData l = levels.items[lvlID];
 
-        playerController.SetLevelScore(l, randomScore, "A", randomScore > 30000 ? true : false);
+        playerController.SetLevelScore(l, randomScore, "A", randomScore > 30000);
         saveLoadController.Save();
         UpdateText();
     }

@@ -29,7 +29,7 @@ public class LoadingController : SingletonMonoBehavior<LoadingController> {
 	}
 
 	public static void triggerLoadingMask(){
-		if(!SingletonMonoBehavior<LoadingController>.HasInstance()){
+		if(!HasInstance()){
 			return;
 		}
 

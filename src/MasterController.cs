@@ -33,9 +33,9 @@ public class MasterController : SingletonMonoBehavior<MasterController>
         if (!TutorialController.IsTutorialActive() || TutorialController.NextScene() == index || TutorialController.CurrentScene() == index)
         {
             LoadingController.triggerLoadingMask();
-            SingletonMonoBehavior<MasterController>.instance._mode = mode;
-            SingletonMonoBehavior<MasterController>.instance.scene = (int)index;
-            SingletonMonoBehavior<MasterController>.instance.StartCoroutine("LoadNewScene");
+            instance._mode = mode;
+            instance.scene = (int)index;
+            instance.StartCoroutine("LoadNewScene");
         }
     }
 

@@ -12,15 +12,15 @@ abstract public class SingletonMonoBehavior<T> : MonoBehaviour where T : MonoBeh
 
 	public static T instance {
 		get {
-			if (null == SingletonMonoBehavior<T>._instance) {
+			if (null == _instance) {
 				// FindObjectOfType skips inactive objects, so this throws when the only T is
 				// disabled.
-				SingletonMonoBehavior<T>._instance = GameObject.FindObjectOfType<T>();
-				if (null == SingletonMonoBehavior<T>._instance) {
+				_instance = GameObject.FindObjectOfType<T>();
+				if (null == _instance) {
 					throw new System.Exception("Singleton Monobehavior not found for " + typeof(T));
 				}
 			}
-			return SingletonMonoBehavior<T>._instance;
+			return _instance;
 		}
 	}
 
@@ -30,14 +30,14 @@ abstract public class SingletonMonoBehavior<T> : MonoBehaviour where T : MonoBeh
 	
 	protected virtual void OnDestroy () {
 		Debug.Log("Singleton being destroyed : " + this);
-		if (this == SingletonMonoBehavior<T>._instance) {
-			SingletonMonoBehavior<T>._instance = null;
+		if (this == _instance) {
+			_instance = null;
 		}
 	}
 	
 	// You must call base.OnEnable(); in any subclass
 	protected virtual void OnEnable () {
-		if (null == SingletonMonoBehavior<T>._instance) {
+		if (null == _instance) {
 			InitializeSingleton();
 		}
 	}
@@ -45,21 +45,21 @@ abstract public class SingletonMonoBehavior<T> : MonoBehaviour where T : MonoBeh
 	// Registers this object as the instance. If a different instance is already
 	// registered, an exception is thrown.
 	private void InitializeSingleton () {
-		if (null != SingletonMonoBehavior<T>._instance) {
+		if (null != _instance) {
 			// A different object registering while one is held throws, while the same object
 			// re-registering returns quietly.
-			if (SingletonMonoBehavior<T>._instance.GetInstanceID() != GetInstanceID()) {
+			if (_instance.GetInstanceID() != GetInstanceID()) {
 				throw new System.Exception("Class has already been instantiated. There can only be one instance running");
 			}
 			return;
 		}
 
-		SingletonMonoBehavior<T>._instance = GetComponent<T>();
+		_instance = GetComponent<T>();
 		// The registered object survives scene loads.
 		DontDestroyOnLoad(gameObject);
 	}
 
 	public static bool HasInstance () {
-		return null != SingletonMonoBehavior<T>._instance;
+		return null != _instance;
 	}
 }

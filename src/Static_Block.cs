@@ -601,7 +601,7 @@ public class Static_Block : Base_Block {
 							system.anim.SetBool("connected", false);
 						}
 						if(system.isExplosive){
-							looseBlock.gameObject.tag = "ar";
+							looseBlock.tag = "ar";
 						}
 						if(linkedWeapon != null){
 							linkedWeapon.transform.SetParent(looseBlock.transform);

@@ -29,8 +29,8 @@ public abstract class BaseTrigger : MonoBehaviour
     {
         Gizmos.color = this.markerColor;
         Gizmos.DrawLine(
-            this.transform.position - (new Vector3(190f, 0f, 0f)),
-            this.transform.position - (new Vector3(-(100f), 0f, 0f))
+            this.transform.position - new Vector3(190f, 0f, 0f),
+            this.transform.position - new Vector3(-100f, 0f, 0f)
         );
     }
 
@@ -83,17 +83,17 @@ public class ItemTrigger : BaseTrigger
         switch (this.rarity) {
             case ItemRarity.Common:
                 Instantiate(this.level.dropList.commonDrop[this.itemIndex], 
-                            new Vector3(0.0f, 40.0f, (-5.0f)),
+                            new Vector3(0.0f, 40.0f, -5.0f),
                             Quaternion.identity);
                 break;
             case ItemRarity.Uncommon:
                 Instantiate(this.level.dropList.uncommonDrop[this.itemIndex], 
-                            new Vector3(0.0f, 40.0f, (-5.0f)),
+                            new Vector3(0.0f, 40.0f, -5.0f),
                             Quaternion.identity);
                 break;
             case ItemRarity.Rare:
                 Instantiate(this.level.dropList.rareDrop[this.itemIndex], 
-                            this.transform.position + (new Vector3(0.0f, 40.0f, (-5.0f))),
+                            this.transform.position + new Vector3(0.0f, 40.0f, -5.0f),
                             Quaternion.identity);
                 break;
         }

@@ -57,7 +57,7 @@ public class aiController : MonoBehaviour {
 
             moveActivationDistance = N["activationDistance"].AsFloat;
             stepDuration = N["stepDuration"].AsFloat;
-            loop = N["loop"].AsInt == 1 ? true : false;
+            loop = N["loop"].AsInt == 1;
             loopOffset = N["loopOffset"].AsInt;
 
             if (N["navPoints"].Value != string.Empty)
