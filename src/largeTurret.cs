@@ -20,7 +20,6 @@ public class largeTurret : simpleBuilding {
 	
 		anim = GetComponentInChildren<Animator>();
 		dynamicAnim = anim.runtimeAnimatorController;
-		dynamicAnim = anim.runtimeAnimatorController;
 
 		baseAnim = new UnityEngine.AnimatorOverrideController ();
 		baseAnim.runtimeAnimatorController = GetEffectiveController (anim);

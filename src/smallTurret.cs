@@ -23,8 +23,6 @@ public class smallTurret : simpleBuilding
 
         dynamicAnim = anim.runtimeAnimatorController;
 
-        dynamicAnim = anim.runtimeAnimatorController;
-
 
         baseAnim = new AnimatorOverrideController();
         baseAnim.runtimeAnimatorController = GetEffectiveController(anim);

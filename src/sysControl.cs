@@ -204,7 +204,6 @@ public class sysControl : MonoBehaviour
                 }
                 else
                 {
-                   endRespawn = true;
                         endRespawn = true;
                         Time.timeScale = 0.0f;
                         Time.fixedDeltaTime = 0f;
