@@ -39,6 +39,13 @@ public class SaveTests : WorldTest
         Assert.True(Engine.RunUntil(() => Active(SceneIndex.UI_START_TUTORIAL)));
     }
 
+    /// <summary>Clicks a save list row's delete and confirms it.</summary>
+    static void Delete(LoadGameStub row)
+    {
+        row.OnDeleteClick();
+        Object.FindObjectsOfType<GenericConfirmPopup>().Single(p => !(p is PromptPopup)).confirmButton.onClick.Invoke();
+    }
+
     [Fact]
     public void NewGameSavesTheNamedGameWithThreeDefaultShipsAndStartsTheTutorial()
     {
@@ -112,8 +119,7 @@ public class SaveTests : WorldTest
         Assert.StartsWith("First (", rows.First(r => r.GetMeta().name == "First").fileName.text);
 
         LoadGameStub second = rows.First(r => r.GetMeta().name == "Second");
-        second.OnDeleteClick();
-        Object.FindObjectsOfType<GenericConfirmPopup>().Single(p => !(p is PromptPopup)).confirmButton.onClick.Invoke();
+        Delete(second);
         Assert.Equal("First", SaveManager.SaveController().GetAllMeta().Single().name);
         Assert.False(second.GetMeta().GetFileInfo().Exists);
 
@@ -135,8 +141,7 @@ public class SaveTests : WorldTest
 
         title.LoadGameButton.onClick.Invoke();
         Engine.Frame();
-        Object.FindObjectOfType<LoadGameStub>().OnDeleteClick();
-        Object.FindObjectsOfType<GenericConfirmPopup>().Single(p => !(p is PromptPopup)).confirmButton.onClick.Invoke();
+        Delete(Object.FindObjectOfType<LoadGameStub>());
         Assert.Empty(SaveManager.SaveController().GetAllMeta());
     }
 
